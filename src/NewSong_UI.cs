@@ -1,0 +1,26 @@
+using UnityEngine.UI;
+using UnityEngine.Events;
+using TinyTeam.UI;
+/// <summary>
+/// Popup page for the new-songs list; the close button only hides it, and each Refresh rebuilds the
+/// list through the NewSongs component.
+/// </summary>
+public class NewSong_UI : TTUIPage
+{
+    public NewSong_UI()
+        : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
+    {
+        uiPath = "UIPrefab/NewSong_UI";
+    }
+
+    public override void Awake(UnityEngine.GameObject go)
+    {
+        transform.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(() => { Hide(); });
+    }
+
+    public override void Refresh()
+    {
+        // Requires a NewSongs component on the prefab root, or this throws on every refresh.
+        gameObject.GetComponent<NewSongs>().NewSongFunction();
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using TinyTeam.UI;
+
+/// <summary>
+/// 滚动消息UI管理界面
+/// </summary>
+public class Notice_UI : TTUIPage {
+    public Notice_UI()
+        : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
+    {
+        uiPath = "UIPrefab/Notice_UI";
+    }
+
+    public override void Awake(GameObject go)
+    {
+       
+    }
+
+    public override void Refresh()
+    {
+        //开启相机正交模式，防止预制体错乱
+        Camera.main.orthographic = true;
+        // Without NoticeFormat data the page closes itself instead of showing an empty notice.
+        NoticeFormat tf = data != null ? data as NoticeFormat : null;
+        if (tf != null)
+        {
+            gameObject.GetComponent<NoticeUI> ().Show (tf);
+		} else {
+			ClosePage<Notice_UI> ();
+		}
+      
+    }
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Collections;
+using cn.Eric.Json;
+
+/// <summary>
+/// Posts a study-record request and fills GrobalVariable.studyRecordJson from the reply for the
+/// list in Record_UI.
+/// </summary>
+public class Record : MonoBehaviour {
+
+    public Record_UI ObjRecord;
+
+    /// <summary>
+    /// The JSON request goes in one form field with an empty name; the target is remembered so the
+    /// reply can refresh its list.
+    /// </summary>
+    public void SendMessages(string jsonstr,Record_UI obj)
+    {
+        ObjRecord=obj;
+        WWWForm _wform = new WWWForm();
+        _wform.AddField(string.Empty, jsonstr);
+        StartCoroutine(SendPost(InterfaceUrl.GetStadyRecordPath, _wform));
+    }
+
+    IEnumerator SendPost(string _url, WWWForm _wform)
+    {
+        WWW _postData = new WWW(_url, _wform);
+        yield return _postData;
+        if (_postData.error != null)//如果服务器没有收到
+        {
+            Debug.Log(_postData.error);//显示错误信息  
+        }
+        else
+        {
+            // Cleared before parsing, so an error code or an empty reply leaves the list empty
+            // rather than keeping old records.
+            GrobalVariable.studyRecordJson.Clear();
+            JsonData IsLogin = JsonMapper.ToObject(_postData.text);
+            if (IsLogin["code"].ToString().Equals("200"))
+            {
+                if (IsLogin["message"].ToString().Equals("Success"))
+                {
+                   
+                    try
+                    {
+                        // "NoData" or empty content leaves the list empty; parse failures are only
+                        // logged.
+                        if (IsLogin["content"].ToString().Equals("NoData") || IsLogin["content"].ToString() == string.Empty || IsLogin["content"].ToString() == null)
+                        {
+
+                        }
+                        else
+                        {
+                            System.Collections.Generic.List<StudyRecordJson> JClass = JsonMapper.ToObject<System.Collections.Generic.List<StudyRecordJson>>(IsLogin["content"].ToJson());
+
+                            foreach (StudyRecordJson L in JClass)
+                            {
+                                GrobalVariable.studyRecordJson.Add(L);
+                            }
+                        }
+                       
+                    }
+                    catch (System.Exception e) {
+                        Debug.Log(e.Message);
+                    }
+                }
+                else if (IsLogin["message"].ToString().Equals("NoLogin"))
+                {
+                     // A "NoLogin" reply raises the logged-out event but still refreshes the now
+                     // empty list below.
+                     Delegates.OnLoginOutLineEvent(string.Empty);
+                }
+                // Refreshes the list only for code 200, whatever the message was.
+                ObjRecord.CallScrollRectUpdateData();
+                
+            }
+            // Closes the waiting indicator for every reply that arrives without a transport error;
+            // on a transport error it stays open.
+            Delegates.OnWaittingEvent(string.Empty);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using TinyTeam.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using TinyTeam.Tween;
+using LitJson;
+using UnityEngine.EventSystems;
+using MusicSheet;
+using cn.Eric.Json;
+
+
+public class Update_UI : TTUIPage
+{
+    public Update_UI():
+        base(UIType.PopUp, UIMode.DoNothing, UICollider.None){
+        uiPath = "UIPrefab/Update_UI";
+    }
+    override public void Awake(GameObject go)
+    {
+        
+
+    }
+
+    override public void Refresh()
+    {
+
+    }
+}
