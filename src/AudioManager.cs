@@ -44,7 +44,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// 播放音效
     /// </summary>
-    public void Play(string fileName, string nextfile, bool loop = false, string callback = "", Action<string> action = null, Action<string> nospeekaction = null)
+    public void Play(string fileName, string nextfile = "", bool loop = false, string callback = "", Action<string> action = null, Action<string> nospeekaction = null)
     {
         // Callback, action and nospeekaction are kept so Pause can reschedule the same follow-up
         // with the remaining clip time when resuming.

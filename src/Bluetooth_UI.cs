@@ -1,6 +1,5 @@
 using TinyTeam.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 /// <summary>
 /// Popup page loaded from the UIPrefab/Bluetooth_UI prefab; it does not hide other pages and has no

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using TinyTeam.UI;
-using UIWidgets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -269,7 +268,7 @@ public class CategoryUI : MonoBehaviour
     /// </summary>
     void GetSongs(string cid = "")
     {
-        cn.Eric.Json.JsonData userJson = new cn.Eric.Json.JsonData();
+        LitJson.JsonData userJson = new LitJson.JsonData();
         userJson["Token"] = GrobalVariable.masteruser.Token;
         userJson["CategoryId"] = cid;
         GetSong(userJson.ToJson(), cid);
@@ -292,11 +291,11 @@ public class CategoryUI : MonoBehaviour
         if (postData.error == null)
         {
             List<DortedexSonginfo> tmp = new List<DortedexSonginfo>();
-            cn.Eric.Json.JsonData JsonObject = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+            LitJson.JsonData JsonObject = LitJson.JsonMapper.ToObject(postData.text);
             if (JsonObject["code"].ToString().Equals("200") && JsonObject["message"].ToString().Equals("Success"))
             {
                 string contentstr = JsonObject["content"].ToJson();
-                tmp = cn.Eric.Json.JsonMapper.ToObject<List<DortedexSonginfo>>(contentstr);
+                tmp = LitJson.JsonMapper.ToObject<List<DortedexSonginfo>>(contentstr);
             }
             if (tmp.Count > 0)
             {

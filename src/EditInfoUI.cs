@@ -1,5 +1,5 @@
 using UnityEngine;
-using cn.Eric.Json;
+using LitJson;
 using System.Collections;
 using TinyTeam.UI;
 public class EditInfoUI : MonoBehaviour {

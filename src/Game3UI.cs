@@ -563,7 +563,7 @@ public class Game3UI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jd_result = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jd_result = LitJson.JsonMapper.ToObject(postData.text);
         if (jd_result["code"].ToString().Equals("200"))
         {
             // Server ranks come in content, and the player's own entry is appended before the end
@@ -571,7 +571,7 @@ public class Game3UI : MonoBehaviour
             if (jd_result["message"].ToString().Equals("Success") && !jd_result["content"].ToString().Equals("null"))
             {
                 string json = jd_result["content"].ToJson();
-                List<Rank> ffff = cn.Eric.Json.JsonMapper.ToObject<List<Rank>>(json);
+                List<Rank> ffff = LitJson.JsonMapper.ToObject<List<Rank>>(json);
                 Rank r = new Rank();
                 r.Name = GrobalVariable.masteruser.UserName;
                 r.Score = (int)Score;
@@ -612,7 +612,7 @@ public class Game3UI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jd_result = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jd_result = LitJson.JsonMapper.ToObject(postData.text);
         // Only a 200 code opens the result page; any other code leaves the screen as it is.
         if (jd_result["code"].ToString().Equals("200"))
         {
@@ -636,7 +636,7 @@ public class Game3UI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jd_result = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jd_result = LitJson.JsonMapper.ToObject(postData.text);
         if (jd_result["code"].ToString().Equals("200"))
         {
             TinyTeam.UI.TTUIPage.ShowPage<GameEndPK_UI>(CurrentSong.pk);

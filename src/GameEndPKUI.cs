@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Data;
-using Cross;
 using TinyTeam.UI;
 
 public class GameEndPKUI : MonoBehaviour

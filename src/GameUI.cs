@@ -833,7 +833,7 @@ public class GameUI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jsonD = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jsonD = LitJson.JsonMapper.ToObject(postData.text);
         if (jsonD["code"].ToString().Equals("200"))
         {
             // The server ranking is shown with the player's own entry appended. A "null" content
@@ -841,7 +841,7 @@ public class GameUI : MonoBehaviour
             if (jsonD["message"].ToString().Equals("Success") && !jsonD["content"].ToString().Equals("null"))
             {
                 string jsonstr = jsonD["content"].ToJson();
-                List<Rank> Ranklist = cn.Eric.Json.JsonMapper.ToObject<List<Rank>>(jsonstr);
+                List<Rank> Ranklist = LitJson.JsonMapper.ToObject<List<Rank>>(jsonstr);
                 Rank r = new Rank();
                 r.Name = GrobalVariable.masteruser.UserName;
                 // At this point Score already holds the percentage set in UpdateInfo.
@@ -890,7 +890,7 @@ public class GameUI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jsonD = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jsonD = LitJson.JsonMapper.ToObject(postData.text);
         if (jsonD["code"].ToString().Equals("200"))
         {
             TinyTeam.UI.TTUIPage.ShowPage<GameEndPK_UI>(CurrentSong.pk);
@@ -918,7 +918,7 @@ public class GameUI : MonoBehaviour
             GrobalVariable.PreTTUIPage(1);
             yield break;
         }
-        cn.Eric.Json.JsonData jsonD = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+        LitJson.JsonData jsonD = LitJson.JsonMapper.ToObject(postData.text);
         if (jsonD["code"].ToString().Equals("200"))
         {
             TinyTeam.UI.TTUIPage.ShowPage<GameEndPK_UI>(CurrentSong.pk);

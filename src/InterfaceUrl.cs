@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class InterfaceUrl 
 {
-    private static string url = "http://afinterface.drumlearn.example";
+    private static string url = System.Environment.GetEnvironmentVariable("DRUMLEARN_API") ?? "http://afinterface.drumlearn.example";
     public static string audiourl = "http://manage.drumlearn.example";
 
     /*===== Login Interface =====*/

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using cn;
-using cn.Eric;
 using TinyTeam.UI;
 
 public class Login : UIBass
@@ -174,7 +172,7 @@ public class Login : UIBass
                 return;
             }
 
-            cn.Eric.Json.JsonData jsondata = new cn.Eric.Json.JsonData();
+            LitJson.JsonData jsondata = new LitJson.JsonData();
             jsondata["phone"] = phone;
             this.GetYzm(jsondata.ToJson(), null);
             this.cout_down_lock = true;
@@ -222,7 +220,7 @@ public class Login : UIBass
         string inputYzm = yzInputField.text.Trim();
         if(YZM.Equals(inputYzm))
         {
-            cn.Eric.Json.JsonData jsondata = new cn.Eric.Json.JsonData();
+            LitJson.JsonData jsondata = new LitJson.JsonData();
             jsondata["UserName"] = phone;
             PhoneLogin(jsondata.ToJson(), Phone_LoginOK);
         }
@@ -261,7 +259,7 @@ public class Login : UIBass
         }
         else
         {
-            cn.Eric.Json.JsonData jsonData = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+            LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(postData.text);
             if (jsonData["code"].ToString().Equals("200"))
             {
                 switch (jsonData["message"].ToString())
@@ -332,7 +330,7 @@ public class Login : UIBass
         }
         else
         {
-            cn.Eric.Json.JsonData jsonData = cn.Eric.Json.JsonMapper.ToObject(postData.text);
+            LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(postData.text);
             if (jsonData["code"].ToString().Equals("200"))
             {
                 switch (jsonData["message"].ToString())
@@ -424,7 +422,7 @@ public class Login : UIBass
         }
         else
         {
-            cn.Eric.Json.JsonData jsonData = cn.Eric.Json.JsonMapper.ToObject(getData.text);
+            LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(getData.text);
             if (jsonData["code"].ToString().Equals("200"))
             {
                 switch (jsonData["message"].ToString())

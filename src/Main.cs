@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using cn.Eric.Json;
+using LitJson;
 
 /// <summary>
 /// 蓝牙设备参数

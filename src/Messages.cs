@@ -1,5 +1,5 @@
 using UnityEngine;
-using cn.Dorbenix.Json;
+using LitJson;
 
 /// <summary>
 /// 请求 Json字段类，响应

@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using cn.Dorbenix.Json;
+using LitJson;
 
-using MusicSheet;
 using AnasysSheet;
-using KBEngine;
 
 /// <summary>
 /// Fetches homework songs and their per-song results, stores them in

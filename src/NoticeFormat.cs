@@ -1,5 +1,5 @@
 using UnityEngine;
-using cn.Dorbenix.Json;
+using LitJson;
 
 public class NoticeFormat{
 	/// <summary>

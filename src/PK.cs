@@ -1,5 +1,5 @@
 using UnityEngine;
-using cn.Eric.Json;
+using LitJson;
 
 public class PK
 {

@@ -1,4 +1,4 @@
-using cn.Eric.Json;
+using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using cn.Eric.Json;
+using LitJson;
 using System.Collections.Generic;
 using System;
-using UnityEngine.EventSystems;
 using TinyTeam.UI;
 using Object = UnityEngine.Object;
 

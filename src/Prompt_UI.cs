@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TinyTeam.UI;
-using cn.Eric.Json;
+using LitJson;
 
 /// <summary>
 /// Notice popup that shows either a message with a close button or a waiting spinner with the close

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using cn.Eric.Json;
+using LitJson;
 
 /// <summary>
 /// Posts a study-record request and fills GrobalVariable.studyRecordJson from the reply for the

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using cn.Eric.Json;
+using LitJson;
 public class RecordButton : MonoBehaviour {
 
   /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using cn.Eric.Json;
+using LitJson;
 
 /// <summary>
 /// One cart entry. Its fields are set by the song row that added it, and Update redraws its labels

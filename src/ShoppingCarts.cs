@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using UnityEngine.UI;
-using cn.Eric.Json;
+using LitJson;
 public class ShoppingCarts : MonoBehaviour {
 	private int inx = 0;
 	private float _totleprice = 0;

@@ -1,7 +1,6 @@
-using cn.Eric.Json;
+using LitJson;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>

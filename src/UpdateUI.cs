@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using cn.Eric.Json;
-using MusicSheet;
+using LitJson;
 using System;
-using UnityEngine.Networking;
 using System.IO;
 using System.Net;
 using UnityEngine.UI;

@@ -1,11 +1,7 @@
 using TinyTeam.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using TinyTeam.Tween;
 using LitJson;
-using UnityEngine.EventSystems;
-using MusicSheet;
-using cn.Eric.Json;
 
 
 public class Update_UI : TTUIPage

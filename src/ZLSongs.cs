@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using cn.Eric.Json;
+using LitJson;
 using SuperScrollView;
 using UnityEngine;
 using UnityEngine.UI;

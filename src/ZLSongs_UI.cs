@@ -1,7 +1,7 @@
 using UnityEngine;
 using TinyTeam.UI;
 using TinyTeam;
-using cn.Eric.Json;
+using LitJson;
 using UnityEngine.UI;
 /// <summary>
 /// 曲库页面脚本
