@@ -10,7 +10,7 @@ public class DesFile
     /// <summary>
     /// 密钥
     /// </summary>
-    protected static string password = "KEY_HERE";
+    internal static string password => System.Environment.GetEnvironmentVariable("DRUMLEARN_CHART_KEY");
 
     /// <summary>
     ///随机生成密钥

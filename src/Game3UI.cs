@@ -487,7 +487,7 @@ public class Game3UI : MonoBehaviour
     {
         string tmpPath = Application.persistentDataPath + "/Model.mid";
         // The MIDI is decrypted to a temporary file, parsed, then deleted.
-        DesFile.DecryptFileByUnicode(GrobalVariable.FileFolderPath + "/" + CurrentSong.midfilename, tmpPath, "<DESKEY>");
+        DesFile.DecryptFileByUnicode(GrobalVariable.FileFolderPath + "/" + CurrentSong.midfilename, tmpPath, DesFile.password);
         assy.LoadMidi(tmpPath, 1f);
         File.Delete(tmpPath);
         // The first tempo entry sets the displayed tempo.

@@ -723,7 +723,7 @@ public class GameUI : MonoBehaviour
         string modelstr = Application.persistentDataPath + "/Model.mid";
         // The chart is decrypted to a temporary file, parsed, and deleted straight away. It exists
         // in plain form only between these steps.
-        DesFile.DecryptFileByUnicode(GrobalVariable.FileFolderPath + "/" + CurrentSong.midfilename, modelstr, "<MID_DECRYPTION_KEY>");
+        DesFile.DecryptFileByUnicode(GrobalVariable.FileFolderPath + "/" + CurrentSong.midfilename, modelstr, DesFile.password);
         assy.LoadMidi(modelstr, 1.0f);
         File.Delete(modelstr);
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of screen currently shown.
+/// </summary>
+public enum ScrennType
+{
+    Other
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What the player is studying when a song is opened.
+/// </summary>
+public enum StudyType
+{
+    Songs
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of user account; a cleared user is Normal.
+/// </summary>
+public enum UserType
+{
+    Normal
+}
