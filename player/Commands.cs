@@ -17,11 +17,14 @@ public static class Commands
         string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
             return true;
+        if (parts[0] == "tap")
+            // A list cell is named "<view> <index>": the path of a tap is the rest of the line.
+            parts = line.Trim().Split(' ', 2);
         switch (parts[0])
         {
             case "tap":
                 Button button = Find(parts, output)?.GetComponent<Button>();
-                if (button != null && button.interactable)
+                if (button != null && button.enabled && button.interactable)
                     button.onClick.Invoke();
                 else
                     output.WriteLine("no button at " + (parts.Length > 1 ? parts[1] : ""));

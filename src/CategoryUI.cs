@@ -266,7 +266,7 @@ public class CategoryUI : MonoBehaviour
     /// <summary>
     /// 获取曲目列表
     /// </summary>
-    void GetSongs(string cid = "")
+    public void GetSongs(string cid = "")
     {
         LitJson.JsonData userJson = new LitJson.JsonData();
         userJson["Token"] = GrobalVariable.masteruser.Token;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using TinyTeam.UI;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The course-level page driven by CategoryUI. The first opening fetches the levels and has
@@ -38,15 +37,12 @@ public class Category_UI : TTUIPage
             gameObject.GetComponent<CategoryUI>().Init();
         }
 
-        transform.Find("MyMessage/UserName").GetComponent<Text>().text = GrobalVariable.masteruser.UserName;
-        transform.Find("MyMessage/GoldCount").GetComponent<Text>().text = GrobalVariable.masteruser.gamecurrency.ToString();
-
         GrobalVariable.Is_Gameing = false;
     }
 
     /// <summary>
-    /// Fills CategoryUI.CategoryList with the levels and starts the song requests with the first
-    /// level; CategoryUI requests the next level after each reply.
+    /// Fills CategoryUI.CategoryList with the levels and starts CategoryUI's song requests, which
+    /// go on level by level.
     /// </summary>
     IEnumerator GetCategoryList()
     {
@@ -54,22 +50,13 @@ public class Category_UI : TTUIPage
         wform.AddField(string.Empty, Messages.RequestMsg2("Token", GrobalVariable.masteruser.Token));
         WWW postData = new WWW(InterfaceUrl.MySongpath, wform);
         yield return postData;
-        if (postData.error == null)
-        {
-            JsonData jd = JsonMapper.ToObject(postData.text);
-            if (jd["code"].ToString().Equals("200") && jd["message"].ToString().Equals("Success"))
-            {
-                CategoryUI.CategoryList.AddRange(JsonMapper.ToObject<List<SongCategory>>(jd["content"].ToJson()));
-            }
-        }
-        if (CategoryUI.CategoryList.Count == 0)
+        JsonData jd = postData.error == null ? JsonMapper.ToObject(postData.text) : null;
+        if (jd == null || !jd["message"].ToString().Equals("Success"))
         {
             ClosePage<Waitting_UI>();
             yield break;
         }
-        JsonData userJson = new JsonData();
-        userJson["Token"] = GrobalVariable.masteruser.Token;
-        userJson["CategoryId"] = CategoryUI.CategoryList[0].F_Id;
-        gameObject.GetComponent<CategoryUI>().GetSong(userJson.ToJson(), CategoryUI.CategoryList[0].F_Id);
+        CategoryUI.CategoryList.AddRange(JsonMapper.ToObject<List<SongCategory>>(jd["content"].ToJson()));
+        gameObject.GetComponent<CategoryUI>().GetSongs(CategoryUI.CategoryList[0].F_Id);
     }
 }

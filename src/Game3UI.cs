@@ -416,6 +416,11 @@ public class Game3UI : MonoBehaviour
         GrobalVariable.Play_Time = 0f;
         IsPlaying = false;
         CurrentSong = _song;
+        // As in GameUI, a factor of 0 would start every note at the same place: 0.5 instead.
+        if (CurrentSong.factor == 0)
+        {
+            CurrentSong.factor = 0.5f;
+        }
         GameObjectManager.Instance.InitLimitPosition(LimitPos);
         StartCoroutine(Init_eviroment());
         _CoroutineLock = false;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TinyTeam.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,13 +36,15 @@ public class GameEnd_UI : TTUIPage
             Hide();
             return;
         }
-        // One line per ranked player, e.g. "1. bob 850".
+        // One line per player, the player's own entry in its place by score, e.g. "1. bob 850".
+        Rank mine = ranks[ranks.Count - 1];
+        List<Rank> ordered = ranks.OrderByDescending(r => r.Score).ThenBy(r => r == mine ? 0 : 1).ToList();
         List<string> lines = new List<string>();
-        for (int i = 0; i < ranks.Count - 1; i++)
+        for (int i = 0; i < ordered.Count; i++)
         {
-            lines.Add(string.Format("{0}. {1} {2}", i + 1, ranks[i].Name, ranks[i].Score));
+            lines.Add(string.Format("{0}. {1} {2}", i + 1, ordered[i].Name, ordered[i].Score));
         }
         transform.Find("RankText").GetComponent<Text>().text = string.Join("\n", lines.ToArray());
-        transform.Find("MyScore").GetComponent<Text>().text = ranks[ranks.Count - 1].Score.ToString();
+        transform.Find("MyScore").GetComponent<Text>().text = string.Format("{0}. {1} {2}", ordered.IndexOf(mine) + 1, mine.Name, mine.Score);
     }
 }

@@ -73,8 +73,6 @@ public class Main_UI : TTUIPage
         // The main page is the root of the page history: showing it drops every page above it.
         GrobalVariable.AddTTUIPage(this);
 
-        transform.Find("MyMessage/UserName").GetComponent<Text>().text = GrobalVariable.masteruser.UserName;
-        transform.Find("MyMessage/GoldCount").GetComponent<Text>().text = GrobalVariable.masteruser.gamecurrency.ToString();
 
         if (!noticeloaded)
         {
@@ -101,7 +99,7 @@ public class Main_UI : TTUIPage
                 List<string> notices = new List<string>();
                 for (int i = 0; i < jd["content"].Count; i++)
                 {
-                    notices.Add(jd["content"][i].ToString());
+                    notices.Add(jd["content"][i]["F_Content"].ToString());
                 }
                 GrobalVariable.NoticeStr = string.Join(Environment.NewLine, notices.ToArray());
             }

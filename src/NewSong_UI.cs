@@ -1,3 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TinyTeam.UI;
@@ -22,5 +26,20 @@ public class NewSong_UI : TTUIPage
     {
         // Requires a NewSongs component on the prefab root, or this throws on every refresh.
         gameObject.GetComponent<NewSongs>().NewSongFunction();
+        gameObject.GetComponent<NewSongs>().StartCoroutine(LoadNewSongs());
+    }
+
+    /// <summary>
+    /// Reads the server's newest songs into newsongList and shows them.
+    /// </summary>
+    private IEnumerator LoadNewSongs()
+    {
+        WWW getData = new WWW(InterfaceUrl.NewSongsPath);
+        yield return getData;
+        if (getData.error == null)
+        {
+            GrobalVariable.newsongList = JsonMapper.ToObject<List<NewSongItem>>(JsonMapper.ToObject(getData.text)["content"].ToJson());
+            gameObject.GetComponent<NewSongs>().NewSongFunction();
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -30,6 +33,32 @@ public class Ranking_UI : TTUIPage
 
     public override void Refresh()
     {
+        // Each opening reads the three lists again, by the server's ranking types 1 to 3.
+        transform.GetComponent<Ranking>().StartCoroutine(LoadRanking(1, GrobalVariable.integraList));
+        transform.GetComponent<Ranking>().StartCoroutine(LoadRanking(2, GrobalVariable.SongRankList));
+        transform.GetComponent<Ranking>().StartCoroutine(LoadRanking(3, GrobalVariable.TimeRankList));
+    }
+
+    private IEnumerator LoadRanking(int id, List<RankItem> list)
+    {
+        JsonData getData = new JsonData();
+        getData["Type"] = id.ToString();
+        WWWForm form = new WWWForm();
+        form.AddField(string.Empty, getData.ToJson());
+        WWW postData = new WWW(InterfaceUrl.GetUserRanking, form);
+        yield return postData;
+        if (postData.error == null)
+        {
+            list.Clear();
+            list.AddRange(JsonMapper.ToObject<List<RankItem>>(JsonMapper.ToObject(postData.text)["content"].ToJson()));
+            // The tab on show starts again from its first page with the new list.
+            if (id == transform.GetComponent<Ranking>().RankTypeIndex)
+            {
+                transform.GetComponent<Ranking>().RankIndex = 0;
+                transform.GetComponent<Ranking>().Ranktime = 0;
+                transform.GetComponent<Ranking>().UpdateRanking(id);
+            }
+        }
     }
 
     private void RankingType(int id)

@@ -311,7 +311,7 @@ public class SongButtonCallBack : MonoBehaviour
     public void CheckIsMyClassSongs()
     {
         // Flags "0" and "1" both hide the add button and show the download button. Any other value
-        // leaves both buttons as the previous bind set them.
+        // (not bought) shows the add button unless the song is in the cart.
         switch (sj.F_purchased)
         {
             case "0":
@@ -344,6 +344,9 @@ public class SongButtonCallBack : MonoBehaviour
                 {
                     Onclick();
                 });
+                break;
+            default:
+                ChangeBtnState();
                 break;
         }
     }

@@ -17,11 +17,15 @@ public partial class ZLSongs_UI
     }
 
     /// <summary>
-    /// A song whose files are here opens the play-mode choice; any other opens the download page
-    /// with the row's own download entry.
+    /// Only a bought ("1") or free ("0") song goes on: one whose files are here opens the play-mode
+    /// choice; any other opens the download page with the row's own download entry.
     /// </summary>
     private void CheckFileIsBeing(string message, DownLoadData _downloaddata)
     {
+        if (message != "0" && message != "1")
+        {
+            return;
+        }
         SongStruct song = SongStruct.FromDownLoadData(_downloaddata);
         if (GrobalVariable.CheckFileIsBeing(_downloaddata).DownloadState == DownloadStateEnum.Downloaded.ToString())
         {

@@ -78,7 +78,7 @@ public partial class ZLSongs_UI : TTUIPage
         transform.Find("Notice").GetComponent<Button>().onClick.AddListener(() =>
         {
             Delegates.OnButtonAnimationEvent(transform.Find("Notice"));
-            TTUIPage.ShowPage<Notice_UI>();
+            TTUIPage.ShowPage<Notice_UI>(new NoticeFormat() { Type = NoticeFormat.Tongzhi, Content = GrobalVariable.NoticeStr });
         });
 
         transform.Find("DownloadBtn").GetComponent<Button>().onClick.AddListener(() =>

@@ -14,6 +14,25 @@ public class MainTests
         App.Run("tap StartMovie_UI/TG_Btn", "wait 1");
     }
 
+    [Theory]
+    [InlineData("ZLSongsBtn", "ZLSongs_UI", "Wifi/BackBtn")]
+    [InlineData("CategoryBtn", "Category_UI", "Wifi/BackBtn")]
+    [InlineData("PKBtn", "PKCategory_UI", "Wifi/BackBtn")]
+    [InlineData("StudyBtn", "StudyFol_UI", "Wifi/BackBtn")]
+    [InlineData("HomeWorkBtn", "MyHomeWork_UI", "ChoseBtn")]
+    [InlineData("RecordBtn", "Record_UI", "ChoseBtn")]
+    [InlineData("EditInfoBtn", "EditInfo_UI", "CloseBtn")]
+    public void EachButtonOpensItsSectionAndItsBackReturnsToTheMainPage(string button, string page, string back)
+    {
+        MainPage();
+        App.Run("tap Main_UI/" + button, "wait 0.5");
+        Assert.Contains("[" + page + "]", App.Show());
+        App.Run("tap " + page + "/" + back, "wait 0.1");
+        string shown = App.Show();
+        Assert.DoesNotContain("[" + page + "]", shown);
+        Assert.Contains("[Main_UI]", shown);
+    }
+
     [Fact]
     public void TheDrumConnectsByItselfAndEachHitReachesTheHitList()
     {

@@ -42,6 +42,7 @@ public static class DrumServer
                 return Reply("Faile", "手机号码不能为空");
             string code = Random.Shared.Next(0, 1000000).ToString("D6");
             c.Store.SmsCodes[phone] = (code, DateTime.Now);
+            Console.WriteLine($"SMS to {phone}: {code}");
             return Reply("Success", new { yzm = code, phone });
         });
 
@@ -506,7 +507,7 @@ public static class DrumServer
         return new
         {
             Code = user.InvitationCode,
-            InvitationCount = s.Users.Count(u => u.InviterId == user.Id),
+            InvitationCount = s.Users.Count(u => u.InviterId == user.Id).ToString(CultureInfo.InvariantCulture),
             InvitationId = inviter?.Id ?? string.Empty,
             InvitationName = inviter?.UserName ?? string.Empty
         };

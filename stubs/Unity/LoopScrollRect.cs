@@ -15,6 +15,8 @@ namespace UnityEngine.UI
         private string prefabName = string.Empty;
         private RectTransform content = null;
         [System.NonSerialized] private readonly List<GameObject> cells = new List<GameObject>();
+        // Cells taken out of the list wait here to be used again, as the plug-in's pool keeps them.
+        [System.NonSerialized] private readonly List<GameObject> pool = new List<GameObject>();
         [System.NonSerialized] private int firstIndex;
 
         private Transform Content
@@ -28,13 +30,12 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Removes every cell; totalCount becomes 0.</summary>
+        /// <summary>Takes every cell out to the pool; totalCount becomes 0.</summary>
         public void ClearCells()
         {
             foreach (GameObject cell in cells)
             {
-                cell.SetActive(false);
-                Destroy(cell);
+                Pool(cell);
             }
             cells.Clear();
             firstIndex = 0;
@@ -51,12 +52,19 @@ namespace UnityEngine.UI
             {
                 GameObject last = cells[cells.Count - 1];
                 cells.RemoveAt(cells.Count - 1);
-                last.SetActive(false);
-                Destroy(last);
+                Pool(last);
             }
             GameObject prefab = null;
             while (cells.Count < want)
             {
+                if (pool.Count > 0)
+                {
+                    GameObject reused = pool[pool.Count - 1];
+                    pool.RemoveAt(pool.Count - 1);
+                    reused.SetActive(true);
+                    cells.Add(reused);
+                    continue;
+                }
                 if (prefab == null)
                     prefab = Resources.Load<GameObject>(prefabName);
                 if (prefab == null)
@@ -82,6 +90,14 @@ namespace UnityEngine.UI
             totalCount = count;
             firstIndex = offset < 0 ? 0 : offset;
             RefreshCells();
+        }
+
+        // A pooled cell loses its index, so that paths name only the cells in the list.
+        private void Pool(GameObject cell)
+        {
+            cell.SetActive(false);
+            cell.name = cell.name.Split(' ')[0];
+            pool.Add(cell);
         }
 
         private static void SendIndex(GameObject cell, int index)
