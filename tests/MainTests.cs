@@ -76,10 +76,13 @@ public class MainTests
     }
 
     [Fact]
-    public void TheTickerShowsTheServersNotices()
+    public void TheTickerAndTheShopsNoticeButtonShowTheServersNotices()
     {
         MainPage();
         Assert.Contains("Main_UI/Notices/TextBg/Text: New pop and metal songs are in the shop.", App.Show());
+
+        App.Run("tap Main_UI/ZLSongsBtn", "wait 0.1", "tap ZLSongs_UI/Notice");
+        Assert.Contains("Notice_UI/Tongzhi/Text: New pop and metal songs are in the shop.", App.Show());
     }
 
     [Fact]
