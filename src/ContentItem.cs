@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// that report the song id. The "Selected" marker shows while the box's song is the selected one.
 /// OnLeap hides the box until the next Init.
 /// </summary>
-public class ContentItem : AnimatorBase
+public class ContentItem : PKItem
 {
     private Action<bool, string> _play;
     private Action<string> _pk;
@@ -55,30 +55,7 @@ public class ContentItem : AnimatorBase
 
     public override void OnLeap(string param = "", Action<string> action = null)
     {
-        StopCoroutine();
-        if (MoveType == "Scale")
-        {
-            transform.localScale = VecList[0];
-        }
-        else if (MoveType == "Alpha")
-        {
-            Color _color = gameObject.GetComponent<Image>().color;
-            _color.a = 0;
-            gameObject.GetComponent<Image>().color = _color;
-        }
-        else if (MoveType == "Sprite")
-        {
-            gameObject.GetComponent<Image>().sprite = SpriteList[0];
-        }
-        else
-        {
-            transform.localPosition = VecList[0];
-        }
+        base.OnLeap(param, action);
         gameObject.SetActive(false);
-    }
-
-    public override void OnLoad(string param = "", Action<string> action = null)
-    {
-        PlayAnimator(action);
     }
 }
