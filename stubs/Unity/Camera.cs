@@ -25,26 +25,14 @@ namespace UnityEngine
         {
             get
             {
-                var level = new List<Transform>();
-                foreach (GameObject r in Engine.Roots())
-                    level.Add(r.transform);
-                while (level.Count > 0)
+                foreach (KeyValuePair<Transform, int> t in Engine.ActiveByDepth())
                 {
-                    var next = new List<Transform>();
-                    foreach (Transform t in level)
+                    if (t.Key.gameObject.tag == "MainCamera")
                     {
-                        GameObject go = t.gameObject;
-                        if (!go.activeInHierarchy)
-                            continue;
-                        if (go.tag == "MainCamera")
-                        {
-                            Camera cam = go.GetComponent<Camera>();
-                            if (cam != null && cam.enabled)
-                                return cam;
-                        }
-                        next.AddRange(t.children);
+                        Camera cam = t.Key.GetComponent<Camera>();
+                        if (cam != null && cam.enabled)
+                            return cam;
                     }
-                    level = next;
                 }
                 return null;
             }

@@ -27,6 +27,26 @@ namespace UnityEngine
             return roots.ToArray();
         }
 
+        /// <summary>Active objects of the scene, shallowest first; depth 0 are the scene roots.</summary>
+        internal static IEnumerable<KeyValuePair<Transform, int>> ActiveByDepth()
+        {
+            var level = new List<Transform>();
+            foreach (GameObject r in Roots())
+                level.Add(r.transform);
+            for (int depth = 0; level.Count > 0; depth++)
+            {
+                var next = new List<Transform>();
+                foreach (Transform t in level)
+                {
+                    if (!t.gameObject.activeInHierarchy)
+                        continue;
+                    yield return new KeyValuePair<Transform, int>(t, depth);
+                    next.AddRange(t.children);
+                }
+                level = next;
+            }
+        }
+
         internal static void AddRoot(GameObject go)
         {
             if (!roots.Contains(go))

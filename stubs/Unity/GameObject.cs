@@ -143,27 +143,16 @@ namespace UnityEngine
             int slash = path.IndexOf('/');
             string first = slash < 0 ? path : path.Substring(0, slash);
             string rest = slash < 0 ? null : path.Substring(slash + 1);
-            var level = new List<Transform>();
-            foreach (GameObject r in Engine.Roots())
-                level.Add(r.transform);
-            while (level.Count > 0)
+            foreach (KeyValuePair<Transform, int> t in Engine.ActiveByDepth())
             {
-                var next = new List<Transform>();
-                foreach (Transform t in level)
-                {
-                    if (!t.gameObject.activeInHierarchy)
-                        continue;
-                    if (t.gameObject.name == first)
-                    {
-                        Transform hit = rest == null ? t : t.Find(rest);
-                        if (hit != null && hit.gameObject.activeInHierarchy)
-                            return hit.gameObject;
-                    }
-                    next.AddRange(t.children);
-                }
-                if (fromRoot)
+                if (fromRoot && t.Value > 0)
                     break;
-                level = next;
+                if (t.Key.gameObject.name == first)
+                {
+                    Transform hit = rest == null ? t.Key : t.Key.Find(rest);
+                    if (hit != null && hit.gameObject.activeInHierarchy)
+                        return hit.gameObject;
+                }
             }
             return null;
         }
