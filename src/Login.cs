@@ -342,6 +342,7 @@ public class Login : UIBass
 
                         GrobalVariable.masteruser.Updatename(jcode, jserdata, acinto, string.Empty, phone );
                         GrobalVariable.masteruser.gamecurrency = int.Parse(jsonData["content"]["Score"].ToString());
+                        GrobalVariable.masteruser.UpdateScore((int)float.Parse(jsonData["content"]["Money"].ToString()), (int)float.Parse(jsonData["content"]["Score"].ToString()), (int)float.Parse(jsonData["content"]["Diamonds"].ToString()));
 
                         GrobalVariable.masteruser.Updatename(jsonData["content"]["UserName"].ToString(), jsonData["content"]["Token"].ToString(), string.Empty, string.Empty, string.Empty);
                         if (action != null)

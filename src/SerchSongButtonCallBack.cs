@@ -320,7 +320,7 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 
 	/// <summary>
 	/// For "0" and "1", hides the add button and shows a download button that opens the song. Other
-	/// values leave both buttons as they are.
+	/// values hide the download button and show the add button unless the song is in the cart.
 	/// </summary>
 	public void CheckIsMyClassSongs()
 	{// 判断是否是购买过的歌曲
@@ -355,6 +355,9 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 			break;
 		}
 		default:
+			ChangeBtnState();
+			if (_downbtnobj.activeSelf)
+				_downbtnobj.SetActive(false);
 			break;
 		}
 	}

@@ -35,9 +35,11 @@ public class ShoppingCartBtnData : MonoBehaviour {
 		{
 		case 0:
 		{
-			if (!parentobj.GetComponent<SongButtonCallBack>()._addbtnobj.activeSelf)
+			// The row is a genre row or a search row; either holds the add button.
+			GameObject addbtn = parentobj.GetComponent<SongButtonCallBack>() != null ? parentobj.GetComponent<SongButtonCallBack>()._addbtnobj : parentobj.GetComponent<SerchSongButtonCallBack>()._addbtnobj;
+			if (!addbtn.activeSelf)
 			{
-				parentobj.GetComponent<SongButtonCallBack>()._addbtnobj.SetActive(true);
+				addbtn.SetActive(true);
 			}
 			
 			break;

@@ -311,7 +311,7 @@ public class SongButtonCallBack : MonoBehaviour
     public void CheckIsMyClassSongs()
     {
         // Flags "0" and "1" both hide the add button and show the download button. Any other value
-        // (not bought) shows the add button unless the song is in the cart.
+        // (not bought) hides the download button and shows the add button unless the song is in the cart.
         switch (sj.F_purchased)
         {
             case "0":
@@ -347,6 +347,10 @@ public class SongButtonCallBack : MonoBehaviour
                 break;
             default:
                 ChangeBtnState();
+                if (_downbtnobj.activeSelf)
+                {
+                    _downbtnobj.SetActive(false);
+                }
                 break;
         }
     }

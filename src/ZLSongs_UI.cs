@@ -62,6 +62,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         Delegates.DetailWindowEvent += ZLSongsDetailListener;
         Delegates.SongTypeEvent += SongTypeListener;
+        Delegates.PayWindowEvent += PayWindowListener;
 
         transform.Find("RankingBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -513,6 +514,14 @@ public partial class ZLSongs_UI : TTUIPage
     private void ZLSongsDetailListener(string message)
     {
         TTUIPage.ShowPage<Detail_UI>();
+    }
+    /// <summary>
+    /// Stand-in for the payment service's window, which is not rebuilt here: it tells the user that
+    /// the balance is too little for the price and buys nothing.
+    /// </summary>
+    private void PayWindowListener(string Token, string Id, string Price, string Type)
+    {
+        TTUIPage.ShowPage<Notice_UI>(new NoticeFormat() { Type = NoticeFormat.Xiaoxi, Content = string.Format("余额不足，无法支付：{0}", Price) });
     }
     /// <summary>
     /// 进行下一步的处理

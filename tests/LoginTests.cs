@@ -56,6 +56,7 @@ public class LoginTests
     public void PhoneLoginWithTheSmsCode_ErrorsFirst()
     {
         Accepted();
+        GrobalVariable.masteruser = new MasterUser();
         App.Run("tap Login_UI/Phone_btn", "tap Login_UI/LoginBtn");
         Assert.Contains("Prompt_UI/AlarmContent: 手机号码不能为空", App.Show());
 
@@ -72,6 +73,7 @@ public class LoginTests
         Assert.Contains("[StartMovie_UI]", shown);
         Assert.Contains("13800000004", shown);
         Assert.False(string.IsNullOrEmpty(GrobalVariable.masteruser.Token));
+        Assert.Equal(20, GrobalVariable.masteruser.money);
     }
 
     [Fact]

@@ -41,6 +41,18 @@ public class ShopTests
     static Songjason[] Songs() =>
         Enumerable.Range(0, 20).TakeWhile(i => Shown(Rows + i)).Select(i => GameObject.Find(Rows + i).GetComponent<SongButtonCallBack>().sj).ToArray();
 
+    /// <summary>Each row offers the download when its song is owned or free, else only the cart.</summary>
+    static void ButtonsFollowPurchase(string rows)
+    {
+        for (int i = 0; Shown(rows + i); i++)
+        {
+            GameObject row = GameObject.Find(rows + i);
+            bool owned = (row.GetComponent<SongButtonCallBack>()?.sj ?? row.GetComponent<SerchSongButtonCallBack>().sj).F_purchased != "";
+            Assert.Equal(owned, Shown(rows + i + "/Button/DownBtn"));
+            Assert.Equal(!owned, Shown(rows + i + "/Button/AddBtn"));
+        }
+    }
+
     static JsonData Server(string endpoint) => JsonMapper.ToObject(new HttpClient()
         .GetStringAsync(System.Environment.GetEnvironmentVariable("DRUMLEARN_API") + endpoint).Result)["content"];
 
@@ -71,6 +83,7 @@ public class ShopTests
         App.Run("tap ZLSongs_UI/SongList/SongLeftArrowBtn", "wait 0.1");
         Assert.Equal("Quarter Note Drill", Names(Rows)[0]);
         Assert.Equal("1/2", Text("ZLSongs_UI/SongList/SongYemaBg/Text"));
+        ButtonsFollowPurchase(Rows);
 
         App.Run("tap ZLSongs_UI/Wifi/BackBtn", "tap ZLSongs_UI/Category/CategoryBtnList/ReggaeBtn", "wait 1");
         Assert.Empty(Names(Rows));
@@ -120,6 +133,19 @@ public class ShopTests
         App.Run("tap ZLSongs_UI/Category/SongList/SongRightArrowBtn", "wait 1");
         Assert.Equal(new[] { "Tom Fill Drill" }, Names(Found));
         Assert.Equal("2/2", Text("ZLSongs_UI/Category/SongList/SongYemaBg/Text"));
+        App.Run("tap ZLSongs_UI/Category/SongList/SongLeftArrowBtn", "wait 1");
+        ButtonsFollowPurchase(Found);
+
+        // A search row's song goes into the cart and comes out again.
+        int flam = System.Array.IndexOf(Names(Found), "Flam Drill");
+        App.Run("tap " + Found + flam + "/Button/AddBtn", "tap ZLSongs_UI/ShoppingCartsBtn", "wait 0.1");
+        Assert.False(Shown(Found + flam + "/Button/AddBtn"));
+        Assert.Equal("3.00", Text("ShoppingCarts_UI/ListScrollRect/Content/Flam Drill/Gold/Num"));
+        Assert.Equal("3.00", Text("ShoppingCarts_UI/GoldNum"));
+        App.Run("tap ShoppingCarts_UI/ListScrollRect/Content/Flam Drill/JianBtn", "wait 0.1");
+        Assert.Equal("0.00", Text("ShoppingCarts_UI/GoldNum"));
+        Assert.True(Shown(Found + flam + "/Button/AddBtn"));
+        App.Run("tap ShoppingCarts_UI/CloseBtn");
 
         App.Run("type ZLSongs_UI/Category/Searchbox/txtcontent zzz", "tap ZLSongs_UI/Category/Searchbox/Searchbt", "wait 1");
         Assert.Empty(Names(Found));
@@ -196,6 +222,7 @@ public class ShopTests
         Assert.True(Shown("ShoppingCarts_UI/ListScrollRect/Content/Summer Radio"));
         Assert.Equal("5.50", Text("ShoppingCarts_UI/GoldNum"));
         Assert.False(Shown(Rows + "0/Button/DownBtn"));
+        Assert.Contains("Notice_UI/Xiaoxi/Text: 余额不足，无法支付：5.5", App.Show());
 
         App.Run("tap ShoppingCarts_UI/CloseBtn", "tap ZLSongs_UI/Wifi/BackBtn",
             "type ZLSongs_UI/Category/Searchbox/txtcontent Summer Radio", "tap ZLSongs_UI/Category/Searchbox/Searchbt", "wait 1");
