@@ -264,25 +264,45 @@ public class CategoryUI : MonoBehaviour
     }
 
     /// <summary>
+    /// Fills CategoryList with the levels and starts the song requests, which go on level by
+    /// level on host: the course page, or the PK page, whose challenges' songs are looked up here.
+    /// </summary>
+    public static IEnumerator GetCategoryList(MonoBehaviour host)
+    {
+        WWWForm wform = new WWWForm();
+        wform.AddField(string.Empty, Messages.RequestMsg2("Token", GrobalVariable.masteruser.Token));
+        WWW postData = new WWW(InterfaceUrl.MySongpath, wform);
+        yield return postData;
+        LitJson.JsonData jd = postData.error == null ? LitJson.JsonMapper.ToObject(postData.text) : null;
+        if (jd == null || !jd["message"].ToString().Equals("Success"))
+        {
+            TTUIPage.ClosePage<Waitting_UI>();
+            yield break;
+        }
+        CategoryList.AddRange(LitJson.JsonMapper.ToObject<List<SongCategory>>(jd["content"].ToJson()));
+        GetSongs(host, CategoryList[0].F_Id);
+    }
+
+    /// <summary>
     /// 获取曲目列表
     /// </summary>
-    public void GetSongs(string cid = "")
+    static void GetSongs(MonoBehaviour host, string cid = "")
     {
         LitJson.JsonData userJson = new LitJson.JsonData();
         userJson["Token"] = GrobalVariable.masteruser.Token;
         userJson["CategoryId"] = cid;
-        GetSong(userJson.ToJson(), cid);
+        GetSong(host, userJson.ToJson(), cid);
     }
-    public void GetSong(string jsonstr, string cid)
+    public static void GetSong(MonoBehaviour host, string jsonstr, string cid)
     {
         WWWForm wform = new WWWForm();													//wwwform 申明
         wform.AddField("", jsonstr);	//这行的第一个参数我不填写，也许会对服务器端的正确解析jsoninfo造成影响。
-        StartCoroutine(SendPost_C(InterfaceUrl.GetSongsList, wform, cid));		//开始协程内的post模拟。
+        host.StartCoroutine(SendPost_C(host, InterfaceUrl.GetSongsList, wform, cid));		//开始协程内的post模拟。
 
     }
 
     //其实并不是通过协程来发送post的，而是建立一个webform，把信息提交到相应地址。
-    IEnumerator SendPost_C(string _url, WWWForm _wform, string cid)
+    static IEnumerator SendPost_C(MonoBehaviour host, string _url, WWWForm _wform, string cid)
     {
         WWW postData = new WWW(_url, _wform);											//这里以www来回传回相应结果
 
@@ -314,16 +334,21 @@ public class CategoryUI : MonoBehaviour
         if (Category_id >= CategoryList.Count)
         {
             TTUIPage.ClosePage<Waitting_UI>();
-            SelectCategoryid = "08505ac1-f4d4-4275-9776-61cc338e0f18";
-            Show_Content_By_Page(1);
-            Chapterbox[0].GetComponent<CategoryItem>().OnLoad();
+            // Only the course page shows a level; it selects one itself when opened later.
+            CategoryUI course = host as CategoryUI;
+            if (course != null)
+            {
+                SelectCategoryid = "08505ac1-f4d4-4275-9776-61cc338e0f18";
+                course.Show_Content_By_Page(1);
+                course.Chapterbox[0].GetComponent<CategoryItem>().OnLoad();
+            }
         }
         else
         {
             // Progress counts finished categories, e.g. 2 of 6 done shows "33.33%".
             var percen = 100f * Category_id / CategoryList.Count;
             EventDispatcher.global.Dispatch("WaitingStatus", "曲目加载中......."+percen.ToString("#0.00")+"%");
-            GetSongs(CategoryList[Category_id].F_Id);
+            GetSongs(host, CategoryList[Category_id].F_Id);
         }
     }
 

@@ -44,7 +44,7 @@ public class GameEndPKUI : MonoBehaviour
     private Coroutine _coroutine;
     public void Init(PK param)
     {
-        name1.text = GrobalVariable.masteruser.UserName;
+        name1.text = param.Name;
         name2.text = param.ChallengeName;
         fenshu1.text = param.F_Score.ToString();
         fenshu2.text = param.F_ChallengedScore.ToString();

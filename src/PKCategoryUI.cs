@@ -144,6 +144,11 @@ public class PKCategoryUI : MonoBehaviour
     {
         // Closed at the end of SendPost_C, whether or not the request succeeds.
         TTUIPage.ShowPage<Waitting_UI>(null);
+        // An accepted challenge's song is looked up in the course levels: load them as the course page does.
+        if (CategoryUI.CategoryList.Count == 0)
+        {
+            base.StartCoroutine(CategoryUI.GetCategoryList(this));
+        }
         this.GetSongs(string.Empty);
         this.resetCategoryPos();
         this.Chapterbox[0].GetComponent<CategoryItem>().OnLoad(string.Empty, null);

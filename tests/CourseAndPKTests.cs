@@ -31,15 +31,21 @@ public class CourseAndPKTests
         return false;
     }
 
+    /// <summary>The course levels as a fresh start of the app has them: not loaded yet.</summary>
+    static void NoLevelsYet()
+    {
+        CategoryUI.CategoryList.Clear();
+        typeof(CategoryUI).GetField("Category_id", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        CategoryUI.SelectCategoryid = string.Empty;
+    }
+
     /// <summary>
     /// The course page as a fresh start of the app opens it (the levels load anew); returns the
     /// last progress text that the waiting page showed.
     /// </summary>
     static string OpenCourses()
     {
-        CategoryUI.CategoryList.Clear();
-        typeof(CategoryUI).GetField("Category_id", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-        CategoryUI.SelectCategoryid = string.Empty;
+        NoLevelsYet();
         string progress = null;
         App.Run("tap Main_UI/CategoryBtn");
         Assert.True(Frames.RunUntil(() =>
@@ -184,8 +190,9 @@ public class CourseAndPKTests
     public void AcceptingAChallengePlaysItAndPostsTheScore()
     {
         MainPage("alice", "alice123");
-        OpenCourses();
-        App.Run("tap Category_UI/Wifi/BackBtn", "tap Main_UI/PKBtn", "wait 1", "tap PKCategory_UI/Category/2");
+        // The PK page straight from the main page: it loads the course levels that the song is looked up in.
+        NoLevelsYet();
+        App.Run("tap Main_UI/PKBtn", "wait 1", "tap PKCategory_UI/Category/2");
         // pk-3: Carol challenged Alice with 60.
         string box = Text("PKCategory_UI/Content/Box1/Redtxt") == "Carol" ? "PKCategory_UI/Content/Box1" : "PKCategory_UI/Content/Box2";
         App.Run("tap " + box);
@@ -195,7 +202,8 @@ public class CourseAndPKTests
         JsonData pk = Challenge("F_Id", "pk-3");
         Assert.True((bool)pk["F_OK"]);
         int score = (int)pk["F_ChallengedScore"];
-        Assert.Equal("Alice", Text("GameEndPK_UI/name1"));
+        Assert.Equal("Carol", Text("GameEndPK_UI/name1"));
+        Assert.Equal("Alice", Text("GameEndPK_UI/name2"));
         Assert.Equal("60", Text("GameEndPK_UI/fenshu1"));
         Assert.Equal(score.ToString(), Text("GameEndPK_UI/fenshu2"));
         Assert.Equal(score > 60 ? "挑战成功" : score < 60 ? "挑战失败" : "实力相当", Text("GameEndPK_UI/tip"));
