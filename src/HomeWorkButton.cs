@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One cell of the homework list: the song and whether the homework is finished. A tap sends the
+/// One cell of the homework list: the song, whether the homework is finished and its score. A tap sends the
 /// song's download entry to MyHomeWork_UI, which opens the game or the download.
 /// </summary>
 public class HomeWorkButton : MonoBehaviour {
@@ -17,6 +17,7 @@ public class HomeWorkButton : MonoBehaviour {
         transform.Find("SongName").GetComponent<Text>().text = homework.F_Name;
         // F_Finish stays unset while the homework has no record yet.
         transform.Find("Finish").GetComponent<Text>().text = homework.F_Finish == "true" ? "已完成" : "未完成";
+        transform.Find("Score").GetComponent<Text>().text = homework.F_Score;
 
         GetComponent<Button>().onClick.RemoveAllListeners();
         GetComponent<Button>().onClick.AddListener(() =>

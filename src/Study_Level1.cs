@@ -125,9 +125,9 @@ public class Study_Level1 : StudyLevelBase {
         {
             step5.transform.Find("Bar").GetComponent<Image>().fillAmount = 0f;
         }
-        // For step 5 the finish signal opens nothing.
         if (param == 9999f)
         {
+            TTUIPage.ShowPage<Movie_UI>(GetSi(5));
         }
     }
     void Update()

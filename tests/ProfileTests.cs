@@ -103,8 +103,10 @@ public class ProfileTests
         string shown = App.Show();
         Assert.Contains(HomeWork + "0/SongName: Quarter Note Drill", shown);
         Assert.Contains(HomeWork + "0/Finish: 已完成", shown);
+        Assert.Contains(HomeWork + "0/Score: 85", shown);
         Assert.Contains(HomeWork + "1/SongName: Summer Radio", shown);
         Assert.Contains(HomeWork + "1/Finish: 未完成", shown);
+        Assert.Equal(string.Empty, Get<Text>(HomeWork + "1/Score").text);
 
         // The song's files are not here yet: the download.
         TapCell(HomeWork + "0");
@@ -144,7 +146,9 @@ public class ProfileTests
 
         Play("s-pop-02", 70);
         App.Run("tap MyHomeWork_UI/ChoseBtn", "tap Main_UI/HomeWorkBtn", "wait 1");
-        Assert.Contains(HomeWork + "1/Finish: 已完成", App.Show());
+        shown = App.Show();
+        Assert.Contains(HomeWork + "1/Finish: 已完成", shown);
+        Assert.Contains(HomeWork + "1/Score: 70", shown);
     }
 
     /// <summary>What the game page sends at a song's end.</summary>
@@ -180,8 +184,9 @@ public class ProfileTests
         Assert.Contains("StudyFol_UI/Level1/Step5/Text: First song", shown);
         Assert.Contains("StudyFol_UI/Level2/Step3/Text: Hip-hop beat", shown);
 
-        App.Run("tap StudyFol_UI/Level1/Step1");
         Image bar = Get<Image>("StudyFol_UI/Level1/Step1/Bar");
+        Assert.Equal(0f, bar.fillAmount);
+        App.Run("tap StudyFol_UI/Level1/Step1");
         float progress = 0;
         Assert.True(Frames.RunUntil(() =>
         {
@@ -209,5 +214,10 @@ public class ProfileTests
         App.Run("tap Movie_UI/Btn_back");
         Assert.False(Active<Movie_UI>());
         Assert.True(Active<StudyFol_UI>());
+
+        // The last step opens its own video as the others do.
+        App.Run("tap StudyFol_UI/Level1/Step5");
+        Assert.True(Frames.RunUntil(() => Active<Movie_UI>(), 10));
+        Assert.EndsWith("/step-1-5.mp4", Get<VideoPlayer>("Movie_UI/MovieTexture").url);
     }
 }
