@@ -1,6 +1,7 @@
 using System.IO;
 using System.Reflection;
 using DrumLearn.Server;
+using Microsoft.Extensions.DependencyInjection;
 using UnityStandIn;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -18,7 +19,11 @@ public static class App
         var server = DrumServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
         server.StartAsync().GetAwaiter().GetResult();
         Environment.SetEnvironmentVariable("DRUMLEARN_API", server.Urls.First());
+        Store = server.Services.GetRequiredService<Store>();
     }
+
+    /// <summary>The hosted server's state.</summary>
+    public static Store Store { get; }
 
     /// <summary>A first start in an empty data folder, or a second start in the same one.</summary>
     public static string Start(string dataFolder = null)

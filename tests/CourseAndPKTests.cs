@@ -115,9 +115,11 @@ public class CourseAndPKTests
         Assert.Equal("2/2", Text("Category_UI/Page"));
         Assert.Equal("Warm-up Groove", Text("Category_UI/Content/Box1/Name"));
         Assert.False(GameObject.Find("Category_UI/Content").transform.Find("Box2").gameObject.activeSelf);
+        // Level 2 lists of its priced songs only the one Alice owns (Summer Radio).
         App.Run("tap Category_UI/Category/2", "wait 0.1");
         Assert.Equal("1/1", Text("Category_UI/Page"));
-        Assert.Equal("Paradiddle Practice", Text("Category_UI/Content/Box1/Name"));
+        Assert.Equal("Summer Radio", Text("Category_UI/Content/Box1/Name"));
+        Assert.False(GameObject.Find("Category_UI/Content").transform.Find("Box2").gameObject.activeSelf);
 
         App.Run("tap Category_UI/Content/Box1/PKBtn");
         Assert.Equal("该功能内测中...", Text("Notice_UI/Xiaoxi/Text"));
@@ -138,7 +140,7 @@ public class CourseAndPKTests
         OpenCourses();
         App.Run("tap Category_UI/Content/Box2/SCBtn", "wait 0.5");
         Assert.Equal("收藏成功！", Text("ShouCang_UI/Tip"));
-        Assert.Contains("\"F_SongID\":\"s-basic-02\"", Post(InterfaceUrl.GetShoucangList));
+        Assert.Contains(App.Store.Favourites, f => f.SongId == "s-basic-02" && f.UserId == App.Store.Users.Find(u => u.Account == "bob").Id);
     }
 
     [Fact]

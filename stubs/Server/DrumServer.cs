@@ -20,8 +20,10 @@ public static class DrumServer
             Args = args,
             ApplicationName = typeof(DrumServer).Assembly.GetName().Name
         });
-        var app = builder.Build();
         var store = Store.Load();
+        // The state, for a host in the same process (the tests) to read.
+        builder.Services.AddSingleton(store);
+        var app = builder.Build();
 
         void Api(string path, Func<Call, IResult> handler) =>
             app.MapMethods(path, new[] { "GET", "POST" }, async (HttpRequest request) =>
@@ -96,7 +98,8 @@ public static class DrumServer
             if (level == null) return NoData();
             return Reply("Success", level.Songs
                 .Select(ls => (ls.Factor, Song: c.Store.SongById(ls.SongId)))
-                .Where(x => x.Song != null)
+                // A priced song only for a user who owns it: the course page gives no shop song away.
+                .Where(x => x.Song != null && (x.Song.Price == 0 || c.User.Purchased.Contains(x.Song.Id)))
                 .Select(x => new
                 {
                     F_Id = x.Song.Id, F_Name = x.Song.Name, F_Price = x.Factor,
@@ -171,16 +174,6 @@ public static class DrumServer
 
         // ----- rankings -----
         Api("/API/AfricaUser/GetUserRanking", c => UserRanking(c, c.Str("Type")));
-        Api("/API/User/GetScoreArray", c => UserRanking(c, "1"));
-        Api("/API/User/GetSongCountArray", c => UserRanking(c, "2"));
-        Api("/API/User/GetStudyTimeArray", c => UserRanking(c, "3"));
-
-        Api("/API/SongInfo/GetSongStudyRecord", c =>
-        {
-            var song = c.Store.SongById(c.Str("F_SongID"));
-            if (song == null) return NoData();
-            return Reply("Success", c.Store.SongRanking(song.Id).Select(x => new { Name = x.User.UserName, x.Score, Songid = song.Id }));
-        });
 
         // ----- playing: study records and challenges -----
         Api("/API/AfricaUser/AddSongStudyRecord", c =>
@@ -279,31 +272,6 @@ public static class DrumServer
             return Reply("Success", "Success");
         });
 
-        Api("/API/AfricaUser/GetShoucangList", c =>
-        {
-            var user = c.User;
-            if (user == null) return NoLogin();
-            var favs = c.Store.Favourites.Where(f => f.UserId == user.Id).ToList();
-            if (favs.Count == 0) return Reply("Success", "NoData");
-            return Reply("Success", favs.Select(f => new { F_Id = f.Id, F_SongID = f.SongId, F_Name = f.Name, F_CreatorTime = f.Created }));
-        });
-
-        Api("/API/AfricaUser/DeleteAFShoucang", c =>
-        {
-            var fav = FindFavourite(c);
-            if (fav == null) return c.User == null ? NoLogin() : NoData();
-            c.Store.Favourites.Remove(fav);
-            return Reply("Success", "Success");
-        });
-
-        Api("/API/AfricaUser/UpdateAFShoucang_u", c =>
-        {
-            var fav = FindFavourite(c);
-            if (fav == null) return c.User == null ? NoLogin() : NoData();
-            fav.Name = c.Str("F_Name") ?? fav.Name;
-            return Reply("Success", "Success");
-        });
-
         // ----- profile and invitations -----
         Api("/API/AfricaUser/UpdateUserName", c =>
         {
@@ -320,9 +288,6 @@ public static class DrumServer
 
         Api("/API/AfricaUser/GetInvitation", c =>
             c.User == null ? NoLogin() : Reply("Success", Invitation(c.Store, c.User)));
-
-        Api("/API/AfricaUser/GetInvitationCount", c =>
-            c.User == null ? NoLogin() : Reply("Success", c.Store.Users.Count(u => u.InviterId == c.User.Id)));
 
         Api("/API/AfricaUser/UpdateInvitation", c =>
         {
@@ -511,14 +476,6 @@ public static class DrumServer
             InvitationId = inviter?.Id ?? string.Empty,
             InvitationName = inviter?.UserName ?? string.Empty
         };
-    }
-
-    static Favourite FindFavourite(Call c)
-    {
-        var user = c.User;
-        if (user == null) return null;
-        return c.Store.Favourites.Find(f => f.UserId == user.Id
-            && ((c.Has("F_Id") && f.Id == c.Str("F_Id")) || (c.Has("F_SongID") && f.SongId == c.Str("F_SongID"))));
     }
 
     static string Md5(string text) => Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text)));
