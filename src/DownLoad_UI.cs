@@ -28,7 +28,6 @@ public class DownLoad_UI : TTUIPage
 
     public override void Awake(GameObject go)
     {
-        go.GetComponent<DownLoad>()._downloadui = this;
         if (!threadstarted)
         {
             threadstarted = true;

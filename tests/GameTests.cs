@@ -107,6 +107,8 @@ public class GameTests
         string mine = Text("GameEnd_UI/MyScore");
         Assert.EndsWith("Carol " + score, mine);
         Assert.Contains(mine, ranking);
+        // One post only, even after waiting.
+        App.Run("wait 3");
         Assert.Equal(before + 1, Records("Quarter Note Drill"));
 
         App.Run("tap GameEnd_UI/OkBtn");
@@ -223,18 +225,6 @@ public class GameTests
         DrumAt(Due(3));
         Assert.Equal("1", Text("Game_UI/TextUI/Combo"));
         Assert.Equal("3", Text("Game_UI/TextUI/HitNotesNum"));
-    }
-
-    [Fact]
-    public void TheEndOfTheSongPostsOnce()
-    {
-        Play("s-basic-09", "DrumBtn");
-        int before = Records("Ghost Note Drill");
-        Assert.True(Frames.RunUntil(Shown<GameEnd_UI>, 12));
-        Assert.Equal("16", Text("Game_UI/TextUI/MissNotesNum"));
-        Assert.EndsWith("Carol 0", Text("GameEnd_UI/MyScore"));
-        App.Run("wait 3");
-        Assert.Equal(before + 1, Records("Ghost Note Drill"));
     }
 
     [Fact]

@@ -18,6 +18,8 @@ public class LoginTests
     {
         App.Start();
         Frames.RunSeconds(1);
+        // The pop-up was made at the start and is closed now.
+        Assert.NotNull(GameObject.Find("UIRoot").transform.Find("Update_UI"));
         Assert.DoesNotContain("[Update_UI]", App.Show());
     }
 
