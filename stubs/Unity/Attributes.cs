@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's script attributes: AddComponentMenu, DisallowMultipleComponent, RequireComponent (honoured by AddComponent), Header.
+// Stand-in for UnityEngine's script attributes: AddComponentMenu, DisallowMultipleComponent, RequireComponent, Header (markers only).
 using System;
 
 namespace UnityEngine
@@ -8,10 +8,7 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName)
         {
-            componentMenu = menuName;
         }
-
-        public string componentMenu { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -22,22 +19,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type[] types;
-
         public RequireComponent(Type requiredComponent)
         {
-            types = new[] { requiredComponent };
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 }

@@ -289,22 +289,6 @@ namespace UnityEngine
                     roots.Remove(go);
                 return;
             }
-            Component c = obj as Component;
-            if (c != null)
-            {
-                if (c is Transform)
-                {
-                    Debug.Warn("Can't destroy Transform component of " + c.name);
-                    return;
-                }
-                Behaviour b = c as Behaviour;
-                if (b != null && b.enableCalled)
-                    Disable(b);
-                DestroyComponent(c);
-                if (c.owner != null)
-                    c.owner.components.Remove(c);
-                return;
-            }
             obj.destroyed = true;
             Resources.Forget(obj);
         }
@@ -353,15 +337,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies the object tree of original (a GameObject or a component's GameObject): same names,
+        /// Copies the object tree of original (a GameObject): same names,
         /// active flags, positions and component field values; references to objects inside the tree
         /// point to their copies. The copy goes under parent (or becomes a scene root) and then wakes.
         /// </summary>
         internal static Object Instantiate(Object original, Transform parent)
         {
-            GameObject src = original as GameObject ?? (original is Component oc ? oc.gameObject : null);
+            GameObject src = original as GameObject;
             if (src == null)
-                throw new ArgumentException("Instantiate: the object to copy is null or not a GameObject/Component");
+                throw new ArgumentException("Instantiate: the object to copy is null or not a GameObject");
             var map = new Dictionary<Object, Object>(new RefEq());
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject copy = CloneTree(src, map, pairs);
@@ -379,7 +363,7 @@ namespace UnityEngine
             }
             if (copy.activeInHierarchy)
                 ActivateTree(copy);
-            return original is Component ? map[original] : copy;
+            return copy;
         }
 
         private static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)

@@ -3,13 +3,9 @@ namespace UnityEngine
 {
     public static class GL
     {
-        internal static Color clearColor;
-
-        /// <summary>No screen to clear: remembers the colour.</summary>
+        /// <summary>No screen to clear.</summary>
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
-            if (clearColor)
-                GL.clearColor = backgroundColor;
         }
     }
 

@@ -9,15 +9,10 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         // False for prefab templates built from views: they never wake or update.
         [NonSerialized] internal bool scene;
-        [NonSerialized] internal bool dontDestroyOnLoad;
         [NonSerialized] internal bool active = true;
         [NonSerialized] private Transform m_Transform;
 
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Type[0])
         {
@@ -106,19 +101,6 @@ namespace UnityEngine
 
         internal Component AddComponent(Type type)
         {
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
-            {
-                Debug.Warn("Can't add component '" + type.Name + "' to " + name + " because it already has one");
-                return null;
-            }
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type r in req.types)
-                {
-                    if (r != null && !r.IsAbstract && GetComponent(r) == null)
-                        AddComponent(r);
-                }
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (activeInHierarchy)

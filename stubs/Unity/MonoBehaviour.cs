@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour and its coroutines (Coroutine, YieldInstruction, WaitForSeconds).
+// Stand-in for UnityEngine.MonoBehaviour and its coroutines (Coroutine, WaitForSeconds).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,11 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -51,22 +47,21 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal readonly MonoBehaviour owner;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        private readonly IEnumerator routine;
         internal bool done;
         private int steppedFrame;
         private double resumeAt;
         private WWW waitWww;
-        private Coroutine waitFor;
 
         private Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
@@ -101,8 +96,6 @@ namespace UnityEngine
         {
             if (waitWww != null)
                 return waitWww.isDone;
-            if (waitFor != null)
-                return waitFor.done;
             return Time.frameCount > steppedFrame && Time.now + 1e-6 >= resumeAt;
         }
 
@@ -126,48 +119,29 @@ namespace UnityEngine
         private void Step()
         {
             waitWww = null;
-            waitFor = null;
             resumeAt = 0;
-            while (!done)
+            bool moved;
+            try
             {
-                if (stack.Count == 0)
-                {
-                    Stop();
-                    return;
-                }
-                IEnumerator top = stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.Exception(e);
-                    Stop();
-                    return;
-                }
-                if (!moved)
-                {
-                    stack.Pop();
-                    continue;
-                }
-                object y = top.Current;
-                IEnumerator nested = y as IEnumerator;
-                if (nested != null)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                steppedFrame = Time.frameCount;
-                if (y is WaitForSeconds)
-                    resumeAt = Time.now + ((WaitForSeconds)y).seconds;
-                else if (y is WWW)
-                    waitWww = (WWW)y;
-                else if (y is Coroutine)
-                    waitFor = (Coroutine)y;
+                moved = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.Exception(e);
+                Stop();
                 return;
             }
+            if (!moved)
+            {
+                Stop();
+                return;
+            }
+            object y = routine.Current;
+            steppedFrame = Time.frameCount;
+            if (y is WaitForSeconds)
+                resumeAt = Time.now + ((WaitForSeconds)y).seconds;
+            else if (y is WWW)
+                waitWww = (WWW)y;
         }
     }
 }

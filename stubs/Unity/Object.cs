@@ -48,20 +48,12 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
+        /// <summary>No scene is ever unloaded here (LoadScene does nothing), so every object stays.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
-            if (go == null)
-                return;
-            if (go.transform.parent != null)
-            {
-                Debug.Warn("DontDestroyOnLoad only works for root GameObjects: " + go.name);
-                return;
-            }
-            go.dontDestroyOnLoad = true;
         }
 
-        /// <summary>Deep copy of a GameObject (or a component's GameObject) as a new scene root.</summary>
+        /// <summary>Deep copy of a GameObject as a new scene root.</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original, null);

@@ -65,22 +65,16 @@ public class ResourceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A free copy from the pool (activated if autoActive); an empty pool doubles. A missing pool is
-    /// made with autoCreate copies when autoCreate &gt; 0, else the result is null.
+    /// A free copy from the pool (activated if autoActive); an empty pool doubles; a missing pool
+    /// gives null (src passes autoCreate 0).
     /// </summary>
     public GameObject GetObjectFromPool(string poolName, bool autoActive = true, int autoCreate = 0)
     {
         Pool pool;
         if (!pools.TryGetValue(poolName, out pool))
         {
-            if (autoCreate <= 0)
-            {
-                Debug.LogWarning("ResourceManager: no pool named " + poolName);
-                return null;
-            }
-            InitPool(poolName, autoCreate);
-            if (!pools.TryGetValue(poolName, out pool))
-                return null;
+            Debug.LogWarning("ResourceManager: no pool named " + poolName);
+            return null;
         }
         while (pool.free.Count > 0 && pool.free.Peek() == null)
         {

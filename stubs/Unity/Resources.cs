@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources and its assets (Sprite, AudioClip): views become prefab templates, other assets blank placeholders (size from a .png, length from a .wav when one is there).
+// Stand-in for UnityEngine.Resources and its assets (Sprite, AudioClip): views become prefab templates, other assets blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,14 +22,9 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        /// <summary>
-        /// Untyped load: the view at path.json as a GameObject; any other path is taken as a sound
-        /// (the only untyped asset src loads) and gives the AudioClip placeholder.
-        /// </summary>
+        /// <summary>Untyped load: a sound (the only untyped asset src loads), the AudioClip placeholder.</summary>
         public static Object Load(string path)
         {
-            if (File.Exists(FileOf(path, ".json")))
-                return Load(path, typeof(GameObject));
             return Load(path, typeof(AudioClip));
         }
 
@@ -68,11 +63,6 @@ namespace UnityEngine
                 templates[path] = t;
                 return t;
             }
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                GameObject go = (GameObject)Load(path, typeof(GameObject));
-                return go == null ? null : go.GetComponent(type);
-            }
             string key = type.FullName + ":" + path;
             Object a;
             if (assets.TryGetValue(key, out a))
@@ -86,15 +76,7 @@ namespace UnityEngine
         private static Object MakeAsset(string path, Type type)
         {
             if (type == typeof(AudioClip))
-            {
-                string wav = FileOf(path, ".wav");
-                return new AudioClip(File.Exists(wav) ? AudioClip.WavLength(File.ReadAllBytes(wav)) : 0f);
-            }
-            if (type == typeof(Sprite))
-            {
-                string png = FileOf(path, ".png");
-                return new Sprite(File.Exists(png) ? Sprite.PngRect(File.ReadAllBytes(png)) : new Rect(0f, 0f, 0f, 0f));
-            }
+                return new AudioClip(0f);
             return (Object)Activator.CreateInstance(type, true);
         }
 
@@ -126,26 +108,14 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        private readonly Rect m_Rect;
-
-        internal Sprite(Rect rect)
+        internal Sprite()
         {
-            m_Rect = rect;
         }
 
+        /// <summary>A blank placeholder has no size.</summary>
         public Rect rect
         {
-            get { return m_Rect; }
-        }
-
-        // Width and height from a PNG's IHDR chunk.
-        internal static Rect PngRect(byte[] png)
-        {
-            if (png.Length < 24)
-                return new Rect(0f, 0f, 0f, 0f);
-            int w = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19];
-            int h = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];
-            return new Rect(0f, 0f, w, h);
+            get { return new Rect(0f, 0f, 0f, 0f); }
         }
     }
 

@@ -1,7 +1,6 @@
 // The stand-in's own entry for the player and the tests (not a Unity API): runs frames of the scene.
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace UnityStandIn
 {
@@ -33,7 +32,6 @@ namespace UnityStandIn
             Screen.Reset();
             Application.quitRequested = false;
             Application.OpenedUrls.Clear();
-            SceneManager.LoadedScenes.Clear();
             PlayerPrefs.Reload();
         }
 

@@ -33,9 +33,6 @@ namespace TinyTeam.UI
         private static readonly List<TTUIPage> order = new List<TTUIPage>();
         private static GameObject uiRoot;
 
-        internal readonly UIType type;
-        internal readonly UIMode mode;
-        internal readonly UICollider collider;
         public string uiPath = string.Empty;
         public GameObject gameObject;
         public Transform transform;
@@ -43,9 +40,6 @@ namespace TinyTeam.UI
 
         protected TTUIPage(UIType type, UIMode mode, UICollider collider)
         {
-            this.type = type;
-            this.mode = mode;
-            this.collider = collider;
         }
 
         public object data
@@ -93,14 +87,6 @@ namespace TinyTeam.UI
         public static void ShowPage<T>(object pageData) where T : TTUIPage, new()
         {
             Show<T>(pageData);
-        }
-
-        /// <summary>Shows the page without data, then calls callback.</summary>
-        public static void ShowPage<T>(Action callback) where T : TTUIPage, new()
-        {
-            Show<T>(null);
-            if (callback != null)
-                callback();
         }
 
         public static void ClosePage<T>() where T : TTUIPage

@@ -36,11 +36,6 @@ namespace UnityEngine
             frames = 0;
         }
 
-        public static float time
-        {
-            get { return (float)(inFixed ? fixedNow : now); }
-        }
-
         public static float deltaTime
         {
             get { return inFixed ? fixedDeltaTime : frameDelta; }

@@ -50,12 +50,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? string.Empty; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
         // No font here: a CJK character counts one em wide, any other half an em; a line is one em high.
         public float preferredWidth
         {

@@ -242,18 +242,10 @@ namespace UnityEngine
                 return v.IsString ? (string)v : v.ToString();
             if (t == typeof(bool))
                 return (bool)v;
-            if (t.IsEnum)
-                return v.IsString ? Enum.Parse(t, (string)v) : Enum.ToObject(t, (long)Num(v));
-            if (t.IsPrimitive || t == typeof(decimal))
+            if (t.IsPrimitive)
                 return System.Convert.ChangeType(Num(v), t, CultureInfo.InvariantCulture);
-            if (t == typeof(Vector2))
-                return new Vector2(F(v, 0, 0f), F(v, 1, 0f));
             if (t == typeof(Vector3))
                 return new Vector3(F(v, 0, 0f), F(v, 1, 0f), F(v, 2, 0f));
-            if (t == typeof(Color))
-                return new Color(F(v, 0, 0f), F(v, 1, 0f), F(v, 2, 0f), F(v, 3, 1f));
-            if (t == typeof(Rect))
-                return new Rect(F(v, 0, 0f), F(v, 1, 0f), F(v, 2, 0f), F(v, 3, 0f));
             if (t.IsArray)
             {
                 Type et = t.GetElementType();
