@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One cell of the homework list: the song, whether the homework is finished and its score. A tap sends the
-/// song's download entry to MyHomeWork_UI, which opens the game or the download.
+/// One cell of the homework list: the song, whether the homework is finished and its score. A tap
+/// sends the song's download entry to MyHomeWork_UI, which opens the game or the download.
 /// </summary>
 public class HomeWorkButton : MonoBehaviour {
 
