@@ -31,10 +31,6 @@ public class ProfileTests
         return result.gameObject.activeSelf && result.sprite == result.GetComponent<ChangeImage>().Imagelist[index];
     }
 
-    // The cells are named "<view> <index>", which the player's "tap PATH" can't name (it cuts at
-    // the space), so a cell's button is clicked here as tap does.
-    static void TapCell(string path) => Get<Button>(path).onClick.Invoke();
-
     const string HomeWork = "MyHomeWork_UI/MyHomeWork/HomeWorkListScrollRect/Content/HomeWorkButton ";
 
     [Fact]
@@ -109,7 +105,7 @@ public class ProfileTests
         Assert.Equal(string.Empty, Get<Text>(HomeWork + "1/Score").text);
 
         // The song's files are not here yet: the download.
-        TapCell(HomeWork + "0");
+        App.Run("tap " + HomeWork + "0");
         Frames.RunSeconds(0.1f);
         var download = TTUIPage.ActivePages.OfType<DownLoad_UI>().Single();
         Assert.Equal("s-basic-01", ((Downloadinfo)download.data).song.id);
@@ -127,7 +123,7 @@ public class ProfileTests
         TTUIPage.ClosePage<DownLoad_UI>();
         TTUIPage.ClosePage<TypeSelect_UI>();
 
-        TapCell(HomeWork + "0");
+        App.Run("tap " + HomeWork + "0");
         Frames.RunSeconds(0.1f);
         Assert.Equal("s-basic-01", ((SongStruct)TTUIPage.ActivePages.OfType<TypeSelect_UI>().Single().data).id);
         Assert.False(Active<DownLoad_UI>());
