@@ -36,6 +36,11 @@ namespace UnityEngine
             frames = 0;
         }
 
+        public static float time
+        {
+            get { return (float)(inFixed ? fixedNow : now); }
+        }
+
         public static float deltaTime
         {
             get { return inFixed ? fixedDeltaTime : frameDelta; }
