@@ -51,8 +51,8 @@ public class StartMovie : MonoBehaviour
         }
         //记录当前视频帧
         videoFrame = _videoplayer.frame;
-        //如果所有视频帧大于或等于，说明播放完成
-        if (videoFrame >= _videoplayer.frameCount)
+        //帧序号从0数到frameCount-1，到达最后一帧说明播放完成
+        if (videoFrame >= _videoplayer.frameCount - 1)
         {
             TinyTeam.UI.TTUIPage.ClosePage<StartMovie_UI>();
             TinyTeam.UI.TTUIPage.ShowPage<Main_UI>();

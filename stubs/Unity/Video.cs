@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Video (VideoPlayer, VideoClip): play state and frames without picture; every clip or url lasts 3 s at 30 fps.
+// Stand-in for UnityEngine.Video (VideoPlayer, VideoClip): play state and frames without picture; every clip or url lasts 3 s at 30 fps
+// (frames 0 to frameCount - 1, as in Unity: the last frame stays at the clip's end).
 using System;
 
 namespace UnityEngine.Video
@@ -66,7 +67,7 @@ namespace UnityEngine.Video
             get { return currentFrame; }
             set
             {
-                currentFrame = Math.Max(0L, Math.Min(value, (long)frameCount));
+                currentFrame = Math.Max(0L, Math.Min(value, (long)frameCount - 1));
                 position = currentFrame / FrameRate;
             }
         }
@@ -89,7 +90,7 @@ namespace UnityEngine.Video
             if (!HasContent)
                 return;
             Prepare();
-            if (currentFrame >= (long)frameCount)
+            if (position >= Length)
                 frame = 0;
             playing = true;
         }
@@ -139,11 +140,11 @@ namespace UnityEngine.Video
             position += Time.deltaTime;
             if (position < Length)
             {
-                currentFrame = Math.Min((long)(position * FrameRate), (long)frameCount);
+                currentFrame = Math.Min((long)(position * FrameRate), (long)frameCount - 1);
                 return;
             }
             position = Length;
-            currentFrame = (long)frameCount;
+            currentFrame = (long)frameCount - 1;
             playing = false;
             if (loopPointReached != null)
                 loopPointReached(this);
