@@ -69,12 +69,16 @@ public class AudioManager : MonoBehaviour
         }
 
         audioMgr.loop = loop;
+        // The earlier clip's follow-up goes with it, so it cannot fire over the new clip.
+        if (sampleCoroutine != null)
+        {
+            StopCoroutine(sampleCoroutine);
+            sampleCoroutine = null;
+        }
         // Only one follow-up is scheduled, by priority: next file, then event name, then action,
         // then nospeekaction alone; looping clips get none.
         if (loop == false && !string.IsNullOrEmpty(nextfile))
         {
-            // The earlier sampleCoroutine is not stopped here, so a previous follow-up can still
-            // fire after a new clip starts.
             sampleCoroutine = StartCoroutine(EndPlay(aclist[fileName], nextfile));
         }
         else if (loop == false && string.IsNullOrEmpty(nextfile) && !string.IsNullOrEmpty(callback))
@@ -166,7 +170,7 @@ public class AudioManager : MonoBehaviour
         }
         else if (_action != null)
         {
-            sampleCoroutine = StartCoroutine(CallBackfunc(audioMgr.clip.length - audioMgr.time, _action));
+            sampleCoroutine = StartCoroutine(CallBackfunc(audioMgr.clip.length - audioMgr.time, _action, _nospeekaction));
         }
         else
         {
@@ -191,8 +195,8 @@ public class AudioManager : MonoBehaviour
     {
         if (aclist.ContainsKey(fileName))
         {
-            // A cached clip is swapped in only with play_0; otherwise an idle bgMgr restarts
-            // whatever clip it already holds, even if fileName differs.
+            // With play_0 the cached clip starts over; otherwise music already playing goes on,
+            // and an idle bgMgr plays the requested clip.
             if (play_0)
             {
                 bgMgr.Stop();
@@ -201,6 +205,7 @@ public class AudioManager : MonoBehaviour
             }
             else if (bgMgr.isPlaying == false)
             {
+                bgMgr.clip = aclist[fileName];
                 bgMgr.Play();
             }
         }
