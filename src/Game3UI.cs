@@ -176,7 +176,7 @@ public class Game3UI : MonoBehaviour
         }
         // Notes and the end-of-song test follow this accumulated clock, not the audio source
         // position.
-        GrobalVariable.Play_Time += Time.smoothDeltaTime * 1000;
+        GrobalVariable.Play_Time += Time.fixedDeltaTime * 1000;
         UpdateInfo();
         HitCheck();
     }
@@ -540,7 +540,7 @@ public class Game3UI : MonoBehaviour
         {
             _list.ForEach(i => _NoteList.Add(i));
         }
-        _NoteList.Sort((a, b) => { if (a.Starttime > b.Starttime) { return 1; } else { return -1; } });
+        _NoteList.Sort((a, b) => { return a.Starttime.CompareTo(b.Starttime); });
         Total_Note_Count = _NoteList.Count;
         GameObjectManager.Instance.Init_y(play_parent, _NoteList, CurrentSong.factor);
 
@@ -560,9 +560,9 @@ public class Game3UI : MonoBehaviour
     }
     IEnumerator SendPost(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
-        // On a transport error the page goes back without showing results.
+        // On a transport error or a code other than 200 the page goes back without showing results.
         if (postData.error != null)
         {
             GrobalVariable.PreTTUIPage(1);
@@ -599,6 +599,10 @@ public class Game3UI : MonoBehaviour
                 GrobalVariable.PreTTUIPage(1);
             }
         }
+        else
+        {
+            GrobalVariable.PreTTUIPage(1);
+        }
     }
 
     //pk开始记录
@@ -610,7 +614,7 @@ public class Game3UI : MonoBehaviour
     }
     IEnumerator SendChallenged(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {
@@ -634,7 +638,7 @@ public class Game3UI : MonoBehaviour
     }
     IEnumerator SendChallenged2(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {

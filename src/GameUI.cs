@@ -316,7 +316,7 @@ public class GameUI : MonoBehaviour
         }
         // The song clock in milliseconds. It is advanced before the text refresh and the hit
         // check, so both see the same time.
-        GrobalVariable.Play_Time += Time.smoothDeltaTime * 1000;
+        GrobalVariable.Play_Time += Time.fixedDeltaTime * 1000;
         // 刷新文本
         UpdateInfo();
 
@@ -797,7 +797,7 @@ public class GameUI : MonoBehaviour
         }
         f_h.Sort((Note a, Note b) =>
         {
-            return a.Starttime > b.Starttime ? 1 : -1;
+            return a.Starttime.CompareTo(b.Starttime);
         });
         Total_Note_Count = f_h.Count;
         GameObjectManager.Instance.Init_y(Friuts, f_h, CurrentSong.factor);
@@ -822,11 +822,11 @@ public class GameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// A network error returns to page 1. A code other than 200 leaves this screen as it is.
+    /// A network error or a code other than 200 returns to page 1.
     /// </summary>
     IEnumerator SendPost(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {
@@ -865,6 +865,10 @@ public class GameUI : MonoBehaviour
                 GrobalVariable.PreTTUIPage(1);
             }
         }
+        else
+        {
+            GrobalVariable.PreTTUIPage(1);
+        }
     }
 
     /// <summary>
@@ -883,7 +887,7 @@ public class GameUI : MonoBehaviour
     /// </summary>
     IEnumerator SendChallenged(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {
@@ -910,7 +914,7 @@ public class GameUI : MonoBehaviour
 
     IEnumerator SendChallenged2(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
 
         yield return postData;
         if (postData.error != null)

@@ -44,9 +44,10 @@ public class GameTests
 
     /// <summary>
     /// Logged in as Carol, the song's files fetched through DownLoad_UI, the mode chosen on
-    /// TypeSelect_UI (as CategoryUI opens it), the loading page gone and the song playing.
+    /// TypeSelect_UI (as CategoryUI opens it), the loading page gone and the song playing. A chart
+    /// file given takes the place of the downloaded one.
     /// </summary>
-    static void Play(string songId, string modeBtn)
+    static void Play(string songId, string modeBtn, string chart = null)
     {
         MainPage();
         string api = Environment.GetEnvironmentVariable("DRUMLEARN_API");
@@ -57,6 +58,8 @@ public class GameTests
         };
         TTUIPage.ShowPage<DownLoad_UI>(new Downloadinfo(song, true));
         Assert.True(Until(Shown<TypeSelect_UI>));
+        if (chart != null)
+            DesFile.EncryptFileByUnicode(chart, GrobalVariable.FileFolderPath + "/" + song.midfilename, Environment.GetEnvironmentVariable("DRUMLEARN_CHART_KEY"));
         App.Run("tap TypeSelect_UI/" + modeBtn);
         Assert.True(Shown<Waitting_UI>());
         Assert.True(Frames.RunUntil(() => !Shown<Waitting_UI>(), 5));
@@ -67,6 +70,14 @@ public class GameTests
     {
         Assert.True(Frames.RunUntil(() => GrobalVariable.Play_Time >= ms, 15));
         App.Run("drum", "wait 0.04");
+    }
+
+    /// <summary>How far the song clock moves over a second of frames at 30 a second.</summary>
+    static float ClockOverASecondAt30Fps()
+    {
+        float clock = GrobalVariable.Play_Time;
+        Frames.Run(30, 1 / 30f);
+        return GrobalVariable.Play_Time - clock;
     }
 
     /// <summary>Carol's study records of the song, from the server.</summary>
@@ -94,6 +105,7 @@ public class GameTests
         Assert.Equal("1", Text("Game_UI/TextUI/Combo"));
         int score = int.Parse(Text("Game_UI/TextUI/Score"));
         Assert.InRange(score, 63, 68);
+        Assert.InRange(ClockOverASecondAt30Fps(), 980, 1020);
 
         Assert.True(Frames.RunUntil(Shown<GameEnd_UI>, 12));
         Assert.Equal("15", Text("Game_UI/TextUI/MissNotesNum"));
@@ -132,6 +144,7 @@ public class GameTests
         Assert.Equal("完美", Text("Game3_UI/HitFixText/Text"));
         Assert.Equal("2", Text("Game3_UI/Canvas_txt/HitNotesNum"));
         Assert.Equal("2", Text("Game3_UI/Canvas_txt/Combo"));
+        Assert.InRange(ClockOverASecondAt30Fps(), 980, 1020);
 
         Assert.True(Frames.RunUntil(Shown<GameEnd_UI>, 12));
         Assert.Equal("14", Text("Game3_UI/Canvas_txt/MissNotesNum"));
@@ -225,6 +238,33 @@ public class GameTests
         DrumAt(Due(3));
         Assert.Equal("1", Text("Game_UI/TextUI/Combo"));
         Assert.Equal("3", Text("Game_UI/TextUI/HitNotesNum"));
+    }
+
+    [Theory]
+    [InlineData("DrumBtn", "Game_UI/TextUI/TotleNotesNum")]
+    [InlineData("FruitBtn", "Game3_UI/Canvas_txt/TotleNotesNum")]
+    public void AChartWithNotesStruckTogetherLoads(string modeBtn, string total)
+    {
+        // Two strokes struck together on each beat from 500 ms to 5000 ms; beats 1, 2, 4, 5 and 9
+        // are runs of two such pairs a sixteenth apart: 30 notes.
+        var midi = new MidiEventCollection(1, 480);
+        midi.AddEvent(new TempoEvent(500000, 0), 0);
+        midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 5760), 0);
+        for (int beat = 1; beat <= 10; beat++)
+            foreach (int tick in new[] { 1, 2, 4, 5, 9 }.Contains(beat) ? new[] { 480 * beat, 480 * beat + 120 } : new[] { 480 * beat })
+                foreach (int pitch in new[] { 43, 47 })
+                {
+                    var on = new NoteOnEvent(tick, 10, pitch, 100, 60);
+                    midi.AddEvent(on, 1);
+                    midi.AddEvent(on.OffEvent, 1);
+                }
+        midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 5760), 1);
+        midi.PrepareForExport();
+        string file = Path.Combine(Directory.CreateTempSubdirectory("chart").FullName, "chart.mid");
+        MidiFile.Export(file, midi);
+
+        Play("s-basic-09", modeBtn, file);
+        Assert.Equal("30", Text(total));
     }
 
     [Fact]
