@@ -14,6 +14,11 @@ public class Fps : MonoBehaviour
     }
     void Update()
     {
+        // A paused game (time scale 0) has no frame time to count.
+        if (Time.deltaTime == 0)
+        {
+            return;
+        }
         _timeLeft -= Time.deltaTime;
         // Averages per-frame rates scaled by time scale. For example, frames of 0.02 and 0.04
         // seconds at scale 1 give (50 + 25) / 2 = 37.50FPS.

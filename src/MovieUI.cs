@@ -69,6 +69,7 @@ public class MovieUI : MonoBehaviour
         _videoplayer.url = "file://"+ GrobalVariable.FileFolderPath +"/"+ GrobalVariable.filenamewithformat(si.F_Description);
         _videoplayer.Prepare();
         //视频回调
+        _videoplayer.loopPointReached -= EndReached;
         _videoplayer.loopPointReached += EndReached;
         if (autoplay)
             Playing();
@@ -78,8 +79,9 @@ public class MovieUI : MonoBehaviour
     /// </summary>
     public void Playing()
     {
-        // Playback starts only when preparation finishes. This handler is also added again on each
-        // call.
+        // Playback starts only when preparation finishes. The handler is taken off first, so it is
+        // added once however often the page opens.
+        _videoplayer.prepareCompleted -= OnPrepareFinish;
         _videoplayer.prepareCompleted += OnPrepareFinish;
     }
     /// <summary>

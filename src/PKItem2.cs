@@ -94,7 +94,7 @@ public class PKItem2:AnimatorBase
         var sum=pk.F_ChallengedScore+pk.F_Score;
         float fill=pk.F_Score*1.0f/sum;
 
-        timeobj.text=pk.F_CreatorTime.ToString("yyyy年MM月dd日 hh:mm:ss");
+        timeobj.text=pk.F_CreatorTime.ToString("yyyy年MM月dd日 HH:mm:ss");
 
         if(sum==0)
         {

@@ -129,7 +129,8 @@ public class PKUI : MonoBehaviour {
         WWW postData=new WWW(_url,_wform);
         yield return postData;
 
-
+        // A network error or another code leaves the failure shown; only a match replaces it.
+        ChallengeName.text="挑战用户匹配失败！！";
         if(postData.error==null)
         {
             JsonData huifu=JsonMapper.ToObject(postData.text);
