@@ -180,7 +180,7 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 		{
 			// The highlight is cleared on rebind and set again only by a click.
 			transform.Find("Button/Selected").gameObject.SetActive(false);
-			if(idx > GrobalVariable.ObjSearchCategroyContent[GrobalVariable.Select_Category_Id].Songs.Count)
+			if(idx >= GrobalVariable.ObjMyClassCurrentCategorySongs.Count)
 			{
 				return;
 			}
@@ -192,6 +192,10 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 			if (GrobalVariable.ObjSearchCategroyContent[GrobalVariable.Select_Category_Id].DownloadDic.ContainsKey(fid))
 			{
 				_downloaddata = GrobalVariable.ObjSearchCategroyContent[GrobalVariable.Select_Category_Id].DownloadDic[fid];
+			}
+			else
+			{
+				_downloaddata = new DownLoadData();
 			}
 
 			// An empty audio string hides the marker. A null string is not equal to string.Empty,
@@ -278,6 +282,7 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 				Onclick();
 			});
 			
+			transform.Find("Button/Detail").GetComponent<Button>().onClick.RemoveAllListeners();
 			transform.Find("Button/Detail").GetComponent<Button>().onClick.AddListener(()=>
 			                                                                           {
 				Detail_UI.SongName =  sj.F_Name;

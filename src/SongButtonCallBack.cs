@@ -169,7 +169,7 @@ public class SongButtonCallBack : MonoBehaviour
         }
         // A rebound row could still show the previous song's selection marker.
         transform.Find("Button/Selected").gameObject.SetActive(false);
-        if (idx > GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][GrobalVariable.Select_Category_Id].Songs.Count)
+        if (idx >= GrobalVariable.ObjMyClassCurrentCategorySongs.Count)
         {
             return;
         }
@@ -178,10 +178,14 @@ public class SongButtonCallBack : MonoBehaviour
         cid = GrobalVariable.Select_Category_Id;
         f_purchased = sj.F_purchased;
         transform.Find("Button/Name").GetComponent<Text>().text = sj.F_Name;
-        // Without a download entry for this id, _downloaddata is left as it was.
+        // Without a download entry for this id, the row holds a blank one, not the previous song's.
         if (GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][GrobalVariable.Select_Category_Id].DownloadDic.ContainsKey(fid))
         {
             _downloaddata = GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][GrobalVariable.Select_Category_Id].DownloadDic[fid];
+        }
+        else
+        {
+            _downloaddata = new DownLoadData();
         }
         //检测是否有试听曲和伴奏曲
         if (sj.F_Audio_Example == string.Empty)

@@ -31,6 +31,9 @@ public class ZLSongs : UIBass
     //发送协程
     private IEnumerator SendPost(string _url, WWWForm _wform, string categoryid)
     {
+        // Read before the yield: the reply goes to the sort order it was asked for, even when the
+        // user has changed the order meanwhile.
+        int sorttype = (int)GrobalVariable.ShopSortType;
         WWW postData = new WWW(_url, _wform);
         yield return postData;
         // On a network error only a notice is shown and the list is not refreshed. The waiting
@@ -58,7 +61,7 @@ public class ZLSongs : UIBass
                         // empty later page keeps earlier results visible.
                         if (jb["content"].ToString().Equals("NoData") || jb["content"].ToString() == string.Empty || jb["content"].ToString() == null)
                         {
-                            if (GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].Songs.Count == 0)
+                            if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
                             {
                                 transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
                             }
@@ -70,7 +73,7 @@ public class ZLSongs : UIBass
                             foreach (var item in songjasons)
                             {
                                 //遍历添加songjason
-                                GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].Songs.Add(item);
+                                GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Add(item);
 
                                 DownLoadData _downloaddata = new DownLoadData();
                                 _downloaddata.F_Id = item.F_Id;
@@ -86,19 +89,19 @@ public class ZLSongs : UIBass
                                 // Sizes and speed start at 0.
                                 _downloaddata.DownloadState = GrobalVariable.CheckFileIsBeing(_downloaddata).DownloadState;
                                 //创建数据添加进下载管理器
-                                if (!GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].DownloadDic.ContainsKey(item.F_Id))
+                                if (!GrobalVariable.ObjCategoryContent[sorttype][categoryid].DownloadDic.ContainsKey(item.F_Id))
                                 {
-                                    GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].DownloadDic.Add(item.F_Id, _downloaddata);
+                                    GrobalVariable.ObjCategoryContent[sorttype][categoryid].DownloadDic.Add(item.F_Id, _downloaddata);
                                 }
                                 else
                                 {
-                                    GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].Songs.Remove(item);
+                                    GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Remove(item);
                                 }
                             }
                             // Recordcount is stored as PageCount. PageIndex advances only after a
                             // page that had content.
-                            GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
-                            GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].PageIndex++;
+                            GrobalVariable.ObjCategoryContent[sorttype][categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
+                            GrobalVariable.ObjCategoryContent[sorttype][categoryid].PageIndex++;
                         }
                     }
                     catch
@@ -107,7 +110,7 @@ public class ZLSongs : UIBass
                 }
                 else if (jb["message"].ToString().Equals("NoData"))
                 {
-                    if (GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].Songs.Count == 0)
+                    if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
                     {
                         transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
                     }
@@ -121,7 +124,7 @@ public class ZLSongs : UIBass
             }
             else if(jb["code"].ToString().Equals("NoData"))
             {
-                if (GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][categoryid].Songs.Count == 0)
+                if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
                 {
                     transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
                 }
@@ -139,8 +142,8 @@ public class ZLSongs : UIBass
     public void SerchSongMessages(string jsonstr, ZLSongs_UI obj, string categoryid)
     {
         // Search differs from the list request: it targets ObjSearchCategroyContent and the
-        // "Category/..." text path. On a network error it only closes the waiting indicator, and
-        // it never sets IsLock.
+        // "Category/..." text path. On a network error it only closes the waiting indicator and
+        // releases IsLock; otherwise SerchCallScrollRectUpdateData releases it.
         ObjZLSongs = obj;
         WWWForm _wfform = new WWWForm();
         _wfform.AddField(string.Empty, jsonstr);
@@ -155,6 +158,7 @@ public class ZLSongs : UIBass
         {
             //默认请求失败
             Delegates.OnWaittingEvent(string.Empty);
+            ObjZLSongs.IsLock = true;
         }
         else
         {

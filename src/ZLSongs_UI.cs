@@ -24,9 +24,9 @@ public partial class ZLSongs_UI : TTUIPage
     private string cateid = string.Empty;
     
     /// <summary>
-    /// Paging lock for the genre list. The arrow handlers clear it before they change the page.
-    /// Only CallScrollRectUpdateData and Refresh set it back, so further arrow taps are ignored
-    /// until the list has been redrawn.
+    /// Paging lock for the genre list and the search list. The arrow handlers clear it before they
+    /// change the page. CallScrollRectUpdateData, SerchCallScrollRectUpdateData, a failed request
+    /// and Refresh set it back, so further arrow taps are ignored until the list has been redrawn.
     /// </summary>
     public bool IsLock = true;
     public ZLSongs_UI() : base(UIType.Normal, UIMode.DoNothing, UICollider.None) {
@@ -126,7 +126,7 @@ public partial class ZLSongs_UI : TTUIPage
         // Select_Category_Id before PostData, because PostData reads its cache key from there.
         transform.Find("Category/CategoryBtnList/EasyBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/EasyBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/EasyBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "07c05321-723b-4237-b5a4-2552ae119568";
@@ -138,7 +138,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/Rock&PunkBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/Rock&PunkBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/Rock&PunkBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "738c61ad-a933-4edd-a830-a15c8905a542";
@@ -150,7 +150,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/PopBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/PopBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/PopBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "70160938-bacb-4db9-9daa-a80efe6b795f";
@@ -162,7 +162,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/HipHopBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/HipHopBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/HipHopBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "4577b7d7-4457-4ec8-8091-4c8cece6680f";
@@ -174,7 +174,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/LatinBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/LatinBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/LatinBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "b260999e-9498-44d6-b26e-33b762bbce26";
@@ -186,7 +186,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/JassBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/JassBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/JassBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "6e440f5b-1e1a-4013-94bc-aa4cc66e6c80";
@@ -198,7 +198,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/R&B&FunkBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/R&B&FunkBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/R&B&FunkBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "725b9e78-4ce0-447d-a9b9-d4c17f77e6e4";
@@ -210,7 +210,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/MetalBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/MetalBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/MetalBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "3209417c-e3dd-41de-890b-b8f873eaaff2";
@@ -222,7 +222,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/NurseyBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/NurseyBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/NurseyBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "1c8bbf1e-d0df-4ef7-a084-68157a0c6b14";
@@ -234,7 +234,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/ReggaeBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/ReggaeBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/ReggaeBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "53adf758-ecc0-4026-9230-242122857276";
@@ -246,7 +246,7 @@ public partial class ZLSongs_UI : TTUIPage
 
         transform.Find("Category/CategoryBtnList/BasicSkillBtn").GetComponent<Button>().onClick.AddListener(() =>
         {
-            Delegates.OnButtonAnimationEvent(transform.Find("Category/BasicSkillBtn"));
+            Delegates.OnButtonAnimationEvent(transform.Find("Category/CategoryBtnList/BasicSkillBtn"));
             TTUIPage.ShowPage<WaittingUI>();
             this.ClearSonglist();
             cateid = "6ad46da2-9b44-4162-875a-9830bfe83e12";
@@ -294,9 +294,14 @@ public partial class ZLSongs_UI : TTUIPage
                 {
                     // Going forward may need songs that have not been fetched yet, so this goes
                     // through RequestKeyWordSongInfo. That method serves the page from cache when
-                    // it can.
-                    SongPageIndex++;
-                    RequestKeyWordSongInfo();
+                    // it can. As on the genre arrows, a tap waits until the last one has redrawn
+                    // the list.
+                    if (IsLock)
+                    {
+                        IsLock = false;
+                        SongPageIndex++;
+                        RequestKeyWordSongInfo();
+                    }
                 }
             }
         });
@@ -744,6 +749,8 @@ public partial class ZLSongs_UI : TTUIPage
             // in place of cells.
             if (GrobalVariable.ObjCategoryContent[(int)GrobalVariable.ShopSortType][tmp_cateid].Songs.Count == 0)
             {
+                // Empties the shown page, which may still hold the genre seen before.
+                AddCurrentSongs();
                 transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
             }
             else
@@ -807,11 +814,11 @@ public partial class ZLSongs_UI : TTUIPage
     /// </summary>
     public void SerchCallScrollRectUpdateData()
     {
-        // Unlike CallScrollRectUpdateData this does not touch IsLock. The search arrows are not
-        // locked.
         transform.Find("Category/SongList/SongListScrollRect").GetComponent<LoopVerticalScrollRect>().ClearCells();
         transform.Find("Category/SongList/SongListScrollRect").GetComponent<LoopVerticalScrollRect>().totalCount = GrobalVariable.ObjMyClassCurrentCategorySongs.Count;
         transform.Find("Category/SongList/SongListScrollRect").GetComponent<LoopVerticalScrollRect>().RefreshCells();
+        // The list has been redrawn, so the search arrows work again.
+        IsLock = true;
     }
 
     /// <summary>

@@ -121,6 +121,10 @@ public class ShopTests
         Assert.Equal(Of(s => s.F_Useed_Count).OrderByDescending(p => p), Of(s => s.F_Useed_Count));
         App.Run("tap ZLSongs_UI/SongList/SongRankingTypeBtn/DefaultBtn", "wait 1");
         Assert.Equal("Quarter Note Drill", Names(Rows)[0]);
+        // A second tap before the first order's reply: each reply goes to its own order.
+        App.Run("tap ZLSongs_UI/Wifi/BackBtn", "tap ZLSongs_UI/Category/CategoryBtnList/PopBtn", "wait 1",
+            "tap ZLSongs_UI/SongList/SongRankingTypeBtn/PriceBtn", "tap ZLSongs_UI/SongList/SongRankingTypeBtn/PriceBtn", "wait 1");
+        Assert.Equal(new[] { 2.5f, 3f, 3.5f }, Of(s => s.F_Price));
     }
 
     [Fact]
@@ -146,6 +150,13 @@ public class ShopTests
         Assert.Equal("0.00", Text("ShoppingCarts_UI/GoldNum"));
         Assert.True(Shown(Found + flam + "/Button/AddBtn"));
         App.Run("tap ShoppingCarts_UI/CloseBtn");
+
+        // A second right tap while the next page is on its way waits; the third page comes after.
+        App.Run("type ZLSongs_UI/Category/Searchbox/txtcontent a", "tap ZLSongs_UI/Category/Searchbox/Searchbt", "wait 1",
+            "tap ZLSongs_UI/Category/SongList/SongRightArrowBtn", "tap ZLSongs_UI/Category/SongList/SongRightArrowBtn", "wait 1",
+            "tap ZLSongs_UI/Category/SongList/SongRightArrowBtn", "wait 1");
+        Assert.Equal(2, Names(Found).Length);
+        Assert.Equal("3/3", Text("ZLSongs_UI/Category/SongList/SongYemaBg/Text"));
 
         App.Run("type ZLSongs_UI/Category/Searchbox/txtcontent zzz", "tap ZLSongs_UI/Category/Searchbox/Searchbt", "wait 1");
         Assert.Empty(Names(Found));
