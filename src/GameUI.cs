@@ -430,8 +430,7 @@ public class GameUI : MonoBehaviour
                 }
                 if (Run_Box[i].IsAlive)
                 {
-                    // A negative skew also passes this check. In the rating chain below, it falls
-                    // through to the last band.
+                    // Hited gives a distance, never negative, so the rating chain below starts at 0.
                     float skew = Run_Box[i].Hited();
                     // Because of >=, among notes with equal End_Time the one in the later slot
                     // wins.
