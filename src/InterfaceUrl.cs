@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class InterfaceUrl 
 {
-    private static string url = System.Environment.GetEnvironmentVariable("DRUMLEARN_API") ?? "http://afinterface.drumlearn.example";
-    public static string audiourl = "http://manage.drumlearn.example";
+    private static string url = System.Environment.GetEnvironmentVariable("DRUMLEARN_API") ?? "https://afinterface.drumlearn.example";
+    public static string audiourl = "https://manage.drumlearn.example";
 
     /*===== Login Interface =====*/
     public static string Loginpath = url + "/API/AfricaUser/CheckLogin_Person";

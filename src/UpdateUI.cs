@@ -22,7 +22,7 @@ public class UpdateUI : MonoBehaviour
     private int _width = 0;
     private int _height = 0;
 
-    private const string APK_DownLoad_Path = "http://updates.example/Personal.apk";
+    private const string APK_DownLoad_Path = "https://updates.example/Personal.apk";
 
     public Text Content_obj;
 
@@ -144,10 +144,18 @@ public class UpdateUI : MonoBehaviour
                 File.Delete(strTmpFile);
             }
 
-            //开始下载
+            //开始下载（等回应时不阻塞主线程）
             request = (HttpWebRequest)WebRequest.Create(uri);
             request.Timeout = 5000;//5秒后超时
-            long countLength = request.GetResponse().ContentLength;//获得下载数据总长度
+            System.Threading.Tasks.Task<WebResponse> response = request.GetResponseAsync();
+            while (!response.IsCompleted)
+                yield return false;
+            if (!response.IsCompletedSuccessfully)
+            {
+                TTUIPage.ClosePage<Update_UI>();//连不上：关闭更新页
+                yield break;
+            }
+            long countLength = response.Result.ContentLength;//获得下载数据总长度
                 long lStartPos = 0;
                 FileStream fs = new FileStream(strTmpFile, FileMode.Create);
 
@@ -158,19 +166,25 @@ public class UpdateUI : MonoBehaviour
                 }
 
                 //向服务器请求，获得服务器回应数据流
-                System.Net.WebResponse res = request.GetResponse();
+                System.Net.WebResponse res = response.Result;
 
                 Stream ns = res.GetResponseStream();
 
                 int len = 8192;//缓存大小8K
                 byte[] nbytes = new byte[len];//byte类型数组存储缓存里的数据
                 int nReadSize = 0;
-                nReadSize = ns.Read(nbytes, 0, len);//把网络流读到byte缓存区，0——缓存区里开始读的位置，len——读多少
+                System.Threading.Tasks.Task<int> read = ns.ReadAsync(nbytes, 0, len);//把网络流读到byte缓存区，0——缓存区里开始读的位置，len——读多少
+                while (!read.IsCompleted)
+                    yield return false;
+                nReadSize = read.IsCompletedSuccessfully ? read.Result : -1;//读失败为-1
 
                 while (nReadSize > 0)//下载未完成
                 {
                     fs.Write(nbytes, 0, nReadSize);//缓存数据写入本地文件
-                    nReadSize = ns.Read(nbytes, 0, len);//循环读
+                    read = ns.ReadAsync(nbytes, 0, len);//循环读
+                    while (!read.IsCompleted)
+                        yield return false;
+                    nReadSize = read.IsCompletedSuccessfully ? read.Result : -1;
 
                     double dDownloadedLength = fs.Length * 1.0 / (1024 * 1024);
                     double dTotalLength = countLength * 1.0 / (1024 * 1024);
@@ -180,7 +194,13 @@ public class UpdateUI : MonoBehaviour
                 }
                 ns.Close(); //关闭数据流
                 fs.Close();//关闭文件流
+                res.Close();
 
+            if (nReadSize < 0)
+            {
+                TTUIPage.ClosePage<Update_UI>();//下载中断：关闭更新页
+                yield break;
+            }
             //安装APK
             InstallAPK(saveFile);
     }
@@ -234,17 +254,24 @@ public class UpdateUI : MonoBehaviour
         }
         else
         {
-            JsonData huifu=JsonMapper.ToObject(getData.text);
-            if(huifu["code"].ToString().Equals("200"))
+            try
             {
-                switch(huifu["message"].ToString())
+                JsonData huifu=JsonMapper.ToObject(getData.text);
+                if(huifu["code"].ToString().Equals("200"))
                 {
-                    case "Version":
-                    version=huifu["content"].ToString();
-                    break;
-                    case "Faile":
-                    break;
+                    switch(huifu["message"].ToString())
+                    {
+                        case "Version":
+                        version=huifu["content"].ToString();
+                        break;
+                        case "Faile":
+                        break;
+                    }
                 }
+            }
+            catch(Exception)
+            {
+                //回应不是版本信息：按没有新版本处理，下面照样关闭更新页
             }
         }
 
