@@ -195,10 +195,12 @@ public class Login : UIBass
         if (Login_Type==0)
         {
             username = AcInputField.text.Trim();
-            pwd = Md5.md5(PsInputField.text,0);
+            //保存的是密码的MD5（32位），输入框里还是它时直接发送；旧版保存的明文照样先算MD5
+            string saved = PlayerPrefs.GetString("_PassWord");
+            pwd = PsInputField.text == saved && saved.Length == 32 ? saved : Md5.md5(PsInputField.text,0);
             string jsonStr = Messages.RequestMsg1("UserName", username, "Passwrod", pwd, "DeviceId", SystemInfo.deviceUniqueIdentifier);
             SendLoginMessage(jsonStr);
-            PlayerPrefs.SetString("_PassWord", PsInputField.text);
+            PlayerPrefs.SetString("_PassWord", pwd);
             PlayerPrefs.SetString("_AccountNum", AcInputField.text);
         }
         else if (Login_Type == 1)
@@ -207,9 +209,6 @@ public class Login : UIBass
             cid = 60;
             YZM_Text.text = "获取验证码";
             YZM_Login(string.Empty);
-            //密码默认为“123456”
-            PlayerPrefs.SetString("_PassWord", "123456");
-            PlayerPrefs.SetString("_AccountNum", phone);
         }
         
     }
@@ -233,6 +232,9 @@ public class Login : UIBass
 
     void Phone_LoginOK(string param = "")
     {
+        //登录成功才保存：密码默认为“123456”（存它的MD5）
+        PlayerPrefs.SetString("_PassWord", Md5.md5("123456",0));
+        PlayerPrefs.SetString("_AccountNum", phone);
         Delegates.OnNoticeDelegate("hide");
         TTUIPage.ClosePage<Login_UI>();
         TTUIPage.ClosePage<Prompt_UI>();
@@ -251,7 +253,7 @@ public class Login : UIBass
    // 异步调用登入接口 
     IEnumerator SendPost(string _url, WWWForm _wform)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {
@@ -322,7 +324,7 @@ public class Login : UIBass
 
     IEnumerator PhonePost(string _url, WWWForm _wform, Action<string> action= null)
     {
-        WWW postData = new WWW(_url, _wform);
+        using WWW postData = new WWW(_url, _wform);
         yield return postData;
         if (postData.error != null)
         {
@@ -344,7 +346,7 @@ public class Login : UIBass
                         GrobalVariable.masteruser.gamecurrency = int.Parse(jsonData["content"]["Score"].ToString());
                         GrobalVariable.masteruser.UpdateScore((int)float.Parse(jsonData["content"]["Money"].ToString()), (int)float.Parse(jsonData["content"]["Score"].ToString()), (int)float.Parse(jsonData["content"]["Diamonds"].ToString()));
 
-                        GrobalVariable.masteruser.Updatename(jsonData["content"]["UserName"].ToString(), jsonData["content"]["Token"].ToString(), string.Empty, string.Empty, string.Empty);
+                        GrobalVariable.masteruser.Updatename(jsonData["content"]["UserName"].ToString(), jsonData["content"]["Token"].ToString(), acinto, string.Empty, phone);
                         if (action != null)
                         {
                             action(string.Empty);
@@ -379,6 +381,7 @@ public class Login : UIBass
                 {
                     cout_down_lock = false;
                     cid = 60;
+                    YZM_Text.text = "获取验证码";
                 }
             }
         }
@@ -416,10 +419,12 @@ public class Login : UIBass
 
     IEnumerator SendGet(string _url, WWWForm _wform, Action<string, string> action= null)
     {
-        WWW getData = new WWW(_url, _wform);
+        using WWW getData = new WWW(_url, _wform);
         yield return getData;
         if (getData.error != null)
         {
+            TTUIPage.ShowPage<Prompt_UI>();
+            Delegates.OnNoticeDelegate("网络连接失败！");
         }
         else
         {

@@ -47,6 +47,7 @@ public class LoginTests
         string shown = App.Show();
         Assert.DoesNotContain("[Login_UI]", shown);
         Assert.Contains("[StartMovie_UI]", shown);
+        Assert.DoesNotContain("carol789", File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")));
 
         GrobalVariable.masteruser.Token = null;
         App.Start(folder);
@@ -89,6 +90,8 @@ public class LoginTests
         Assert.Contains("[StartMovie_UI]", shown);
         Assert.Contains("13800000004", shown);
         Assert.False(string.IsNullOrEmpty(GrobalVariable.masteruser.Token));
+        Assert.Equal("13800000004", GrobalVariable.masteruser.Account);
+        Assert.Equal("13800000004", GrobalVariable.masteruser.Phone);
         Assert.Equal(20, GrobalVariable.masteruser.money);
     }
 
