@@ -56,7 +56,7 @@ public class DesFile
         //A 64位密钥和初始化向量.
         DES.Key = ASCIIEncoding.ASCII.GetBytes(sKey);
         DES.IV = ASCIIEncoding.ASCII.GetBytes(sKey);
-        FileStream fsread = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
+        using FileStream fsread = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
         ICryptoTransform desdecrypt = DES.CreateDecryptor();
         CryptoStream cryptostreamDecr = new CryptoStream(fsread, desdecrypt, CryptoStreamMode.Read);
         StreamWriter sw = new StreamWriter(sOutputFilename);

@@ -206,10 +206,11 @@ public class Main : MonoBehaviour
     {
         BluetoothLEHardwareInterface.ConnectToPeripheral(_deviceAddress, null, null, (address, serviceUUID, characteristicUUID) =>
         {
-            ServiceUUID = serviceUUID;
             if (IsEqual(serviceUUID, ServiceUUID))
             {
-                SubscribeCharacteristic = characteristicUUID;
+                ServiceUUID = serviceUUID;
+                if (IsEqual(characteristicUUID, SubscribeCharacteristic))
+                    SubscribeCharacteristic = characteristicUUID;
                 _foundSubscribeID = _foundSubscribeID || IsEqual(characteristicUUID, SubscribeCharacteristic);
                 if (_foundSubscribeID)
                 {

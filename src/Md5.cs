@@ -17,7 +17,7 @@ public class Md5
     {
         string md5Str = string.Empty;
         byte[] buffer = System.Text.Encoding.UTF8.GetBytes(str);
-        MD5 md5 = MD5.Create();
+        using MD5 md5 = MD5.Create();
         byte[] bolangInfo = md5.ComputeHash(buffer);
         for (int i = 0; i < bolangInfo.Length; i++)
         {

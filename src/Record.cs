@@ -32,51 +32,58 @@ public class Record : MonoBehaviour {
         }
         else
         {
-            // Cleared before parsing, so an error code or an empty reply leaves the list empty
-            // rather than keeping old records.
-            GrobalVariable.studyRecordJson.Clear();
-            JsonData IsLogin = JsonMapper.ToObject(_postData.text);
-            if (IsLogin["code"].ToString().Equals("200"))
+            try
             {
-                if (IsLogin["message"].ToString().Equals("Success"))
+                // Cleared before parsing, so an error code or an empty reply leaves the list empty
+                // rather than keeping old records.
+                GrobalVariable.studyRecordJson.Clear();
+                JsonData IsLogin = JsonMapper.ToObject(_postData.text);
+                if (IsLogin["code"].ToString().Equals("200"))
                 {
-                   
-                    try
+                    if (IsLogin["message"].ToString().Equals("Success"))
                     {
-                        // "NoData" or empty content leaves the list empty; parse failures are only
-                        // logged.
-                        if (IsLogin["content"].ToString().Equals("NoData") || IsLogin["content"].ToString() == string.Empty || IsLogin["content"].ToString() == null)
+                   
+                        try
                         {
-
-                        }
-                        else
-                        {
-                            System.Collections.Generic.List<StudyRecordJson> JClass = JsonMapper.ToObject<System.Collections.Generic.List<StudyRecordJson>>(IsLogin["content"].ToJson());
-
-                            foreach (StudyRecordJson L in JClass)
+                            // "NoData" or empty content leaves the list empty; parse failures are only
+                            // logged.
+                            if (IsLogin["content"].ToString().Equals("NoData") || IsLogin["content"].ToString() == string.Empty || IsLogin["content"].ToString() == null)
                             {
-                                GrobalVariable.studyRecordJson.Add(L);
+
                             }
-                        }
+                            else
+                            {
+                                System.Collections.Generic.List<StudyRecordJson> JClass = JsonMapper.ToObject<System.Collections.Generic.List<StudyRecordJson>>(IsLogin["content"].ToJson());
+
+                                foreach (StudyRecordJson L in JClass)
+                                {
+                                    GrobalVariable.studyRecordJson.Add(L);
+                                }
+                            }
                        
+                        }
+                        catch (System.Exception e) {
+                            Debug.Log(e.Message);
+                        }
                     }
-                    catch (System.Exception e) {
-                        Debug.Log(e.Message);
+                    else if (IsLogin["message"].ToString().Equals("NoLogin"))
+                    {
+                         // A "NoLogin" reply raises the logged-out event but still refreshes the now
+                         // empty list below.
+                         Delegates.OnLoginOutLineEvent(string.Empty);
                     }
-                }
-                else if (IsLogin["message"].ToString().Equals("NoLogin"))
-                {
-                     // A "NoLogin" reply raises the logged-out event but still refreshes the now
-                     // empty list below.
-                     Delegates.OnLoginOutLineEvent(string.Empty);
-                }
-                // Refreshes the list only for code 200, whatever the message was.
-                ObjRecord.CallScrollRectUpdateData();
+                    // Refreshes the list only for code 200, whatever the message was.
+                    ObjRecord.CallScrollRectUpdateData();
                 
+                }
             }
-            // Closes the waiting indicator for every reply that arrives without a transport error;
-            // on a transport error it stays open.
-            Delegates.OnWaittingEvent(string.Empty);
+            catch (System.Exception e)
+            {
+                // A reply that is not the JSON envelope (e.g. an HTML page) is only logged.
+                Debug.Log(e.Message);
+            }
         }
+        // Closes the waiting indicator for every reply, a transport error included.
+        Delegates.OnWaittingEvent(string.Empty);
     }
 }

@@ -9,11 +9,12 @@ public abstract class UserBase
     private static List<UserBase> m_Users;
 
     /// <summary>
-    /// Each constructor call assigns a new empty list to the static field that all users share.
+    /// The first constructor call makes the list that all users share; later ones keep it.
     /// </summary>
     public UserBase()
     {
-        m_Users = new List<UserBase>();
+        if (m_Users == null)
+            m_Users = new List<UserBase>();
     }
 
     public static List<UserBase> Users
