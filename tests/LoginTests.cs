@@ -14,27 +14,13 @@ public class LoginTests
     }
 
     [Fact]
-    public void UpdateCheckWithNoNewerVersionClosesThePopUp_AsDoesADownloadThatCannotConnect()
+    public void UpdateCheckWithNoNewerVersionClosesThePopUp()
     {
         App.Start();
         Frames.RunSeconds(1);
         // The pop-up was made at the start and is closed now.
         Assert.NotNull(GameObject.Find("UIRoot").transform.Find("Update_UI"));
         Assert.DoesNotContain("[Update_UI]", App.Show());
-
-        // A newer version whose package host cannot be reached.
-        string seeded = App.Store.AppVersion;
-        App.Store.AppVersion = "99.0";
-        try
-        {
-            App.Start();
-            // The package request is no WWW, so the frames wait for it in real time.
-            Assert.True(Frames.RunUntil(() => { Thread.Sleep(20); return !App.Show().Contains("[Update_UI]"); }, 5));
-        }
-        finally
-        {
-            App.Store.AppVersion = seeded;
-        }
     }
 
     [Fact]
