@@ -58,6 +58,11 @@ public class DownLoad : MonoBehaviour
                     //新歌单更新
                     GrobalVariable.IsLoadDownloadList = false;
                 }
+                else
+                {
+                    //暂停的项已移至队尾：稍候再试下一项，全部暂停时不空转
+                    Thread.Sleep(10);
+                }
                 idx--;
             }
         }
@@ -104,14 +109,16 @@ public class DownLoad : MonoBehaviour
 
             _downloaddata.DownLoadedsize = 0;
 
-            HttpWebRequest httprequest = (HttpWebRequest)WebRequest.Create(FileUrl);
-            WebResponse response = httprequest.GetResponse();
-            long fileLength = response.ContentLength;
-            Stream stream = httprequest.GetResponse().GetResponseStream();
-            byte[] bArr = new byte[fileLength];
-            _downloaddata.TotleSize = bArr.Length;
+            Stream stream = null;
             try
             {
+                HttpWebRequest httprequest = (HttpWebRequest)WebRequest.Create(FileUrl);
+                WebResponse response = httprequest.GetResponse();
+                long fileLength = response.ContentLength;
+                stream = httprequest.GetResponse().GetResponseStream();
+                //无文件长度（分块传输）时用定长缓冲，读到流结束为止
+                byte[] bArr = new byte[fileLength < 0 ? 81920 : fileLength];
+                _downloaddata.TotleSize = bArr.Length;
                 int pos = _downloaddata.DownLoadedsize;
                 int size = _downloaddata.TotleSize - pos;
                 int readSize = 0;
@@ -131,7 +138,10 @@ public class DownLoad : MonoBehaviour
 
                     _downloaddata.DownLoadedsize += readSize;
 
-                    size -= readSize;
+                    if (fileLength >= 0)
+                    {
+                        size -= readSize;
+                    }
 
                     fs.Write(bArr, pos, readSize);
 
@@ -140,6 +150,10 @@ public class DownLoad : MonoBehaviour
             }
             catch
             {
+                //下载失败：不算下载完成，移出下载队列，可再次下载
+                _downloaddata.DownloadState = DownloadStateEnum.NotAddDownload.ToString();
+                _downloaddata.F_DownloadTip = "下载失败！";
+                fs.Close();
                 if (File.Exists(FileLocalPath + ".velrero"))
                 {
                     File.Delete(FileLocalPath + ".velrero");
@@ -152,7 +166,10 @@ public class DownLoad : MonoBehaviour
             i--;
 
             fs.Close();
-            stream.Close();
+            if (stream != null)
+            {
+                stream.Close();
+            }
 
             if (_downloaddata.DownloadState == DownloadStateEnum.Downloading.ToString())
             {
@@ -172,8 +189,8 @@ public class DownLoad : MonoBehaviour
             }
         }
 
-        //暂停下载
-        if (_downloaddata.DownloadState == DownloadStateEnum.PauseDownload.ToString())
+        //暂停或下载失败
+        if (_downloaddata.DownloadState != DownloadStateEnum.Downloading.ToString())
         {
             return false;
         }
@@ -198,7 +215,11 @@ public class DownLoad : MonoBehaviour
         if (GrobalVariable.ObjDownLoadingDic[0] == _downloaddata)
         {
             GrobalVariable.ObjDownLoadingDic.Remove(_downloaddata);
-            GrobalVariable.ObjDownLoadingDic.Add(_downloaddata);
+            //下载失败的项不再入队
+            if (_downloaddata.DownloadState == DownloadStateEnum.PauseDownload.ToString())
+            {
+                GrobalVariable.ObjDownLoadingDic.Add(_downloaddata);
+            }
         }
     }
 

@@ -244,6 +244,29 @@ public class ShopTests
     public void APurchasedSongDownloadsWhereTheGamesReadIt()
     {
         Shop("alice", "alice123");
+        // The server has lost Garage Thunder's accompaniment: that download fails, says so, leaves
+        // the row offering the download, and the next song still downloads.
+        App.Run("tap ZLSongs_UI/Category/CategoryBtnList/Rock&PunkBtn", "wait 1");
+        App.Store.SongById("s-rock-01").Accompaniment = false;
+        try
+        {
+            App.Run("tap " + Rows + "0/Button/DownBtn");
+            for (int i = 0; i < 500 && Text("DownLoad_UI/Tip") != "下载失败！"; i++)
+            {
+                Thread.Sleep(20);
+                App.Run("wait 0.02");
+            }
+        }
+        finally
+        {
+            App.Store.SongById("s-rock-01").Accompaniment = true;
+        }
+        Assert.Equal("下载失败！", Text("DownLoad_UI/Tip"));
+        App.Run("wait 0.1");
+        Assert.Same(Resources.Load<Sprite>("Image/DownLoad_UI/DL"), GameObject.Find(Rows + "0/Button/DownBtn").GetComponent<Image>().sprite);
+        Assert.False(File.Exists(GrobalVariable.FileFolderPath + "/s-rock-01-accompany.wav"));
+        App.Run("tap DownLoad_UI/CloseBtn", "tap ZLSongs_UI/Wifi/BackBtn");
+
         App.Run("tap ZLSongs_UI/Category/CategoryBtnList/PopBtn", "wait 1", "tap " + Rows + "0/Button/DownBtn", "wait 0.1");
         Assert.Equal("Summer Radio", Text("DownLoad_UI/Name"));
         Image icon = GameObject.Find(Rows + "0/Button/DownBtn").GetComponent<Image>();
