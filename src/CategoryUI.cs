@@ -233,9 +233,13 @@ public class CategoryUI : MonoBehaviour
     {
         var cd = CategoryList.Find(t => (t.F_Id.Equals(SelectCategoryid)));
         if (cd == null) return;
-        // The song is searched only within the selected category, including songs that arrive
-        // through OnPK.
+        // The song is searched in the selected category first, then in the others: a song that
+        // arrives through OnPK may lie in any category.
         var song = cd.F_Songlist.Find(t => (t.F_Id.Equals(Seclect_Content_id)));
+        for (int i = 0; song == null && i < CategoryList.Count; i++)
+        {
+            song = CategoryList[i].F_Songlist.Find(t => (t.F_Id.Equals(Seclect_Content_id)));
+        }
         if (song == null) return;
         SongStruct newsong = new SongStruct();
         newsong.id = song.F_Id;
@@ -327,6 +331,7 @@ public class CategoryUI : MonoBehaviour
                 }
             }            
         }
+        postData.Dispose();
         // The counter advances even when the request failed or returned no songs, so one bad
         // response does not stall loading. Categories are fetched one at a time, each response
         // starting the next request.
