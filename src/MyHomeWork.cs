@@ -132,7 +132,10 @@ public class MyHomeWork : MonoBehaviour {
         yield return postData;
         if (postData.error != null)
         {
-
+            // A failed request marks the song as not finished, as any other failed reply does,
+            // and the list is still drawn.
+            GrobalVariable.ObjHomeWorkSongs[string.Empty].HomeWorkSongs[id].F_Finish = "false";
+            ObjMyHomeWork.CallScrollRectUpdateData();
         }
         else
         {
@@ -192,5 +195,6 @@ public class MyHomeWork : MonoBehaviour {
                 ObjMyHomeWork.CallScrollRectUpdateData();
             }
         }
+        postData.Dispose();
     }
 }
