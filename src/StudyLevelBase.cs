@@ -46,6 +46,6 @@ public class StudyLevelBase : MonoBehaviour {
 
             }
         }
-
+        postData.Dispose();
     }
 }
