@@ -111,6 +111,7 @@ public class MyHomeWork : MonoBehaviour {
             }
             Delegates.OnWaittingEvent(string.Empty);
         }
+        postData.Dispose();
 	}
     /// <summary>
     /// 获取作业成绩的数据
