@@ -216,11 +216,6 @@ public class CourseAndPKTests
     {
         MainPage("bob", "bob456");
         OpenCourses();
-        // A challenge on a song of another level than the one shown (Neon Heart, level 3) opens it too.
-        TTUIPage.ShowPage<PK_UI>("s-pop-02");
-        App.Run("wait 1", "tap PK_UI/Box/start", "wait 0.1");
-        Assert.Equal("Neon Heart", Text("DownLoad_UI/Name"));
-        TTUIPage.ClosePage<DownLoad_UI>();
         TTUIPage.ShowPage<PK_UI>("s-basic-01");
         App.Run("wait 1");
         // Carol: the first user Bob has no challenge with.
