@@ -240,6 +240,22 @@ public class GameTests
         Assert.Equal("3", Text("Game_UI/TextUI/HitNotesNum"));
     }
 
+    /// <summary>Adds the strokes (tick, pitch) as track 1, ends it at the tick given and writes the file.</summary>
+    static string Export(MidiEventCollection midi, IEnumerable<(int tick, int pitch)> strokes, long end)
+    {
+        foreach (var (tick, pitch) in strokes)
+        {
+            var on = new NoteOnEvent(tick, 10, pitch, 100, 60);
+            midi.AddEvent(on, 1);
+            midi.AddEvent(on.OffEvent, 1);
+        }
+        midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, end), 1);
+        midi.PrepareForExport();
+        string file = Path.Combine(Directory.CreateTempSubdirectory("chart").FullName, "chart.mid");
+        MidiFile.Export(file, midi);
+        return file;
+    }
+
     [Theory]
     [InlineData("DrumBtn", "Game_UI/TextUI/TotleNotesNum")]
     [InlineData("FruitBtn", "Game3_UI/Canvas_txt/TotleNotesNum")]
@@ -250,18 +266,11 @@ public class GameTests
         var midi = new MidiEventCollection(1, 480);
         midi.AddEvent(new TempoEvent(500000, 0), 0);
         midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 5760), 0);
-        for (int beat = 1; beat <= 10; beat++)
-            foreach (int tick in new[] { 1, 2, 4, 5, 9 }.Contains(beat) ? new[] { 480 * beat, 480 * beat + 120 } : new[] { 480 * beat })
-                foreach (int pitch in new[] { 43, 47 })
-                {
-                    var on = new NoteOnEvent(tick, 10, pitch, 100, 60);
-                    midi.AddEvent(on, 1);
-                    midi.AddEvent(on.OffEvent, 1);
-                }
-        midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 5760), 1);
-        midi.PrepareForExport();
-        string file = Path.Combine(Directory.CreateTempSubdirectory("chart").FullName, "chart.mid");
-        MidiFile.Export(file, midi);
+        var strokes = from beat in Enumerable.Range(1, 10)
+                      from tick in new[] { 1, 2, 4, 5, 9 }.Contains(beat) ? new[] { 480 * beat, 480 * beat + 120 } : new[] { 480 * beat }
+                      from pitch in new[] { 43, 47 }
+                      select (tick, pitch);
+        string file = Export(midi, strokes, 5760);
 
         Play("s-basic-09", modeBtn, file);
         Assert.Equal("30", Text(total));
@@ -277,16 +286,7 @@ public class GameTests
         midi.AddEvent(new TempoEvent(1000000, 1920), 0);
         midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 3840), 0);
         // A lone stroke at 0; a run of two a sixteenth apart at 1000 ms; two struck together at 3000 ms.
-        foreach (var (tick, pitch) in new[] { (0, 43), (960, 45), (1080, 47), (2400, 43), (2400, 47) })
-        {
-            var on = new NoteOnEvent(tick, 10, pitch, 100, 60);
-            midi.AddEvent(on, 1);
-            midi.AddEvent(on.OffEvent, 1);
-        }
-        midi.AddEvent(new MetaEvent(MetaEventType.EndTrack, 0, 3840), 1);
-        midi.PrepareForExport();
-        string file = Path.Combine(Directory.CreateTempSubdirectory("chart").FullName, "chart.mid");
-        MidiFile.Export(file, midi);
+        string file = Export(midi, new[] { (0, 43), (960, 45), (1080, 47), (2400, 43), (2400, 47) }, 3840);
 
         var sheet = new Anasyssheet();
         sheet.LoadMidi(file, 2f);
