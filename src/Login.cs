@@ -213,21 +213,14 @@ public class Login : UIBass
         
     }
 
-    //通过验证码登陆
+    //通过验证码登陆：验证码随登陆请求发给服务器核对，错误时由服务器回复
     void YZM_Login(string param = "")
     {
         string inputYzm = yzInputField.text.Trim();
-        if(YZM.Equals(inputYzm))
-        {
-            LitJson.JsonData jsondata = new LitJson.JsonData();
-            jsondata["UserName"] = phone;
-            PhoneLogin(jsondata.ToJson(), Phone_LoginOK);
-        }
-        else
-        {
-            string jsonStr = Messages.normalmsg(MessageType.yzmerror.ToString(), "yzmerror"); 
-            TTUIPage.ShowPage<Prompt_UI>(jsonStr);
-        }
+        LitJson.JsonData jsondata = new LitJson.JsonData();
+        jsondata["UserName"] = phone;
+        jsondata["yzm"] = inputYzm;
+        PhoneLogin(jsondata.ToJson(), Phone_LoginOK);
     }
 
     void Phone_LoginOK(string param = "")
@@ -312,6 +305,10 @@ public class Login : UIBass
                         break;
                 }
             }
+            else
+            {
+                Delegates.OnNoticeDelegate("网络连接失败！");
+            }
         }
     }
 
@@ -356,6 +353,10 @@ public class Login : UIBass
                         Delegates.OnNoticeDelegate(jsonData["content"].ToString());
                         break;
                 }
+            }
+            else
+            {
+                Delegates.OnNoticeDelegate("网络连接失败！");
             }
         }
     }
@@ -434,7 +435,6 @@ public class Login : UIBass
                 switch (jsonData["message"].ToString())
                 {
                     case "Success":
-                        YZM = jsonData["content"]["yzm"].ToString();
                         phone = jsonData["content"]["phone"].ToString();
                         break;
                 }

@@ -132,6 +132,8 @@ public class Main : MonoBehaviour
         },
         (error) =>
         {
+            TTUIPage.ShowPage<Prompt_UI>();
+            Delegates.OnNoticeDelegate(error);
         });
     }
 

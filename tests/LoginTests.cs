@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -64,9 +63,8 @@ public class LoginTests
         Assert.Contains("Prompt_UI/AlarmContent: 手机号码不能为空", App.Show());
 
         App.Run("type Login_UI/Phone/PhoneNumber 13800000004", "tap Login_UI/Phone/YzmBtn", "wait 1");
-        Login login = GameObject.Find("Login_UI").GetComponent<Login>();
-        string code = (string)typeof(Login).GetField("YZM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login);
-        Assert.Matches("^[0-9]{6}$", code);
+        // The code reaches the user by SMS only (the server keeps it); the server checks what is typed.
+        string code = App.Store.SmsCodes["13800000004"].Code;
 
         App.Run("type Login_UI/Phone/Code " + (code == "000000" ? "111111" : "000000"), "tap Login_UI/LoginBtn", "wait 1");
         Assert.Contains("Prompt_UI/AlarmContent: 验证码错误", App.Show());

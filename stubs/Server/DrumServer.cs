@@ -45,7 +45,7 @@ public static class DrumServer
             string code = Random.Shared.Next(0, 1000000).ToString("D6");
             c.Store.SmsCodes[phone] = (code, DateTime.Now);
             Console.WriteLine($"SMS to {phone}: {code}");
-            return Reply("Success", new { yzm = code, phone });
+            return Reply("Success", new { phone });
         });
 
         Api("/API/AfricaUser/CheckLogin_Person", c =>
@@ -61,10 +61,10 @@ public static class DrumServer
             }
             else
             {
-                // Phone login: a code must have been issued to this phone in the last 10 minutes.
+                // Phone login: the code sent (yzm) must be the one issued to this phone in the last 10 minutes.
                 if (string.IsNullOrEmpty(name) || !s.SmsCodes.TryGetValue(name, out var sms)
                     || DateTime.Now - sms.Issued > TimeSpan.FromMinutes(10)
-                    || (c.Has("yzm") && c.Str("yzm") != sms.Code))
+                    || c.Str("yzm") != sms.Code)
                     return Reply("Faile", "验证码错误");
                 s.SmsCodes.Remove(name);
                 user = s.Users.Find(u => u.Phone == name || u.Account == name);
