@@ -12,6 +12,9 @@ public class ShoppingCarts : MonoBehaviour {
 	/// </summary>
 	public static Transform Shoppingparent;
 	private string F_SongId = string.Empty;
+	// Set by a pay tap until its balance check, and the payment that this sends, have their
+	// replies; another tap meanwhile sends nothing.
+	private bool IsPaying = false;
 	// Use this for initialization
 	void Awake()
 	{
@@ -28,8 +31,16 @@ public class ShoppingCarts : MonoBehaviour {
 		
 		transform.Find("GoldNum").GetComponent<Text>().text = GrobalVariable.TotlePrice.ToString("f2");
 	}
+	// Closing the cart stops its requests, and with them the payment under way.
+	void OnDisable()
+	{
+		IsPaying = false;
+	}
 	void OnClick()
 	{
+		if (IsPaying)
+			return;
+		IsPaying = true;
 		F_SongId = string.Empty;
 		try
 		{
@@ -62,6 +73,8 @@ public class ShoppingCarts : MonoBehaviour {
 	{
 		WWW postData = new WWW(url, www);
 		yield return postData;
+		// BalancePay sets it again while the payment is on its way.
+		IsPaying = false;
 		// "BalanceLess" opens the payment window with the ids and the total. "BalanceAdequate"
 		// pays from the balance. Any other message does nothing.
 		if(postData.error != null)
@@ -113,6 +126,7 @@ public class ShoppingCarts : MonoBehaviour {
 			
 				WWWForm form = new WWWForm();
 				form.AddField("", getData.ToJson());
+				IsPaying = true;
                 StartCoroutine(SendPaySongsPost(InterfaceUrl.PaySongs, form));
 			
 				break;
@@ -126,6 +140,7 @@ public class ShoppingCarts : MonoBehaviour {
 	{
 		WWW postData = new WWW(_url, _wform);
 		yield return postData;
+		IsPaying = false;
 		if(postData.error != null)
 		{
             Debug.Log(postData.error);

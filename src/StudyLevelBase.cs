@@ -32,7 +32,7 @@ public class StudyLevelBase : MonoBehaviour {
             JsonData Responedata = JsonMapper.ToObject(postData.text);
 
             // The callback runs only when the code is "200" and the message is "Success"; network
-            // errors and other replies are dropped without notice.
+            // errors and other replies show the failure in the prompt.
             if (Responedata["code"].ToString().Equals("200") && Responedata["message"].ToString().Equals("Success"))
             {
                
@@ -45,6 +45,16 @@ public class StudyLevelBase : MonoBehaviour {
                 }
 
             }
+            else
+            {
+                TinyTeam.UI.TTUIPage.ShowPage<Prompt_UI>();
+                Delegates.OnNoticeDelegate("网络连接失败！");
+            }
+        }
+        else
+        {
+            TinyTeam.UI.TTUIPage.ShowPage<Prompt_UI>();
+            Delegates.OnNoticeDelegate("网络连接失败！");
         }
         postData.Dispose();
     }

@@ -45,17 +45,18 @@ public class ZLSongs : UIBass
         }
         else
         {
-            //在这里接收服务器返回的信息
-            string jsonstr = postData.text;
-
-            JsonData jb = JsonMapper.ToObject(jsonstr);
-            if (jb["code"].ToString().Equals("200"))
+            // A reply that is no JSON, lacks its code, or whose songs or Recordcount fail to
+            // parse is shown as a failed request, and the list is not refreshed. The waiting
+            // event and IsLock below still run.
+            try
             {
-                if (jb["message"].ToString().Equals("Success"))
+                //在这里接收服务器返回的信息
+                string jsonstr = postData.text;
+
+                JsonData jb = JsonMapper.ToObject(jsonstr);
+                if (jb["code"].ToString().Equals("200"))
                 {
-                    // Any exception skips the rest of the parsing, but the list is still refreshed
-                    // below.
-                    try
+                    if (jb["message"].ToString().Equals("Success"))
                     {
                         // The empty-category text appears only if nothing was loaded before, so an
                         // empty later page keeps earlier results visible.
@@ -70,6 +71,9 @@ public class ZLSongs : UIBass
                         {
                             transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = string.Empty;
                             List<Songjason> songjasons = JsonMapper.ToObject<List<Songjason>>(jb["content"].ToJson());
+                            // Recordcount is stored as PageCount, before any song is added, so a reply
+                            // whose count fails to parse adds none.
+                            GrobalVariable.ObjCategoryContent[sorttype][categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
                             foreach (var item in songjasons)
                             {
                                 //遍历添加songjason
@@ -98,40 +102,40 @@ public class ZLSongs : UIBass
                                     GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Remove(item);
                                 }
                             }
-                            // Recordcount is stored as PageCount. PageIndex advances only after a
-                            // page that had content.
-                            GrobalVariable.ObjCategoryContent[sorttype][categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
+                            // PageIndex advances only after a page that had content.
                             GrobalVariable.ObjCategoryContent[sorttype][categoryid].PageIndex++;
                         }
                     }
-                    catch
+                    else if (jb["message"].ToString().Equals("NoData"))
                     {
+                        if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
+                        {
+                            transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
+                        }
                     }
+                    else if(jb["message"].ToString().Equals("NoLogin"))
+                    {
+                        // The server reports the session as no longer logged in.
+                        Delegates.OnLoginOutLineEvent(string.Empty);
+                    }
+
                 }
-                else if (jb["message"].ToString().Equals("NoData"))
+                else if(jb["code"].ToString().Equals("NoData"))
                 {
                     if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
                     {
                         transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
                     }
                 }
-                else if(jb["message"].ToString().Equals("NoLogin"))
-                {
-                    // The server reports the session as no longer logged in.
-                    Delegates.OnLoginOutLineEvent(string.Empty);
-                }
-
+                // Runs for every response that arrived, including NoData and unrecognised codes.
+                ObjZLSongs.AddCurrentSongs();
+                ObjZLSongs.CallScrollRectUpdateData();
             }
-            else if(jb["code"].ToString().Equals("NoData"))
+            catch
             {
-                if (GrobalVariable.ObjCategoryContent[sorttype][categoryid].Songs.Count == 0)
-                {
-                    transform.Find("SongList/SongListScrollRect/Text").GetComponent<Text>().text = "暂未开放该类别下的曲目！";
-                }
+                TinyTeam.UI.TTUIPage.ShowPage<Prompt_UI>();
+                Delegates.OnNoticeDelegate("Networkerror");
             }
-            // Runs for every response that arrived, including NoData and unrecognised codes.
-            ObjZLSongs.AddCurrentSongs();
-            ObjZLSongs.CallScrollRectUpdateData();
         }
         // Runs after both error and success, so the waiting indicator is always closed before
         // IsLock is set.
@@ -143,7 +147,8 @@ public class ZLSongs : UIBass
     {
         // Search differs from the list request: it targets ObjSearchCategroyContent and the
         // "Category/..." text path. On a network error it only closes the waiting indicator and
-        // releases IsLock; otherwise SerchCallScrollRectUpdateData releases it.
+        // releases IsLock, on a reply that fails to parse it also shows the notice; otherwise
+        // SerchCallScrollRectUpdateData releases it.
         ObjZLSongs = obj;
         WWWForm _wfform = new WWWForm();
         _wfform.AddField(string.Empty, jsonstr);
@@ -152,8 +157,15 @@ public class ZLSongs : UIBass
     //发送协程
     private IEnumerator SendSearchPost(string _url, WWWForm _wwwform, string categoryid)
     {
+        // A new keyword puts a fresh entry under the same key; a late reply to the old keyword
+        // is then dropped, and the new request releases the waiting indicator and IsLock.
+        CategoryContent asked = GrobalVariable.ObjSearchCategroyContent[categoryid];
         WWW postData = new WWW(_url, _wwwform);
         yield return postData;
+        if (asked != GrobalVariable.ObjSearchCategroyContent[categoryid])
+        {
+            yield break;
+        }
         if (postData.error != null)
         {
             //默认请求失败
@@ -162,13 +174,16 @@ public class ZLSongs : UIBass
         }
         else
         {
-            //在这里接收服务器返回的信息
-            string jsonstr = postData.text;
-
-            JsonData jb = JsonMapper.ToObject(jsonstr);
-            if (jb["code"].ToString().Equals("200"))
+            // A reply that is no JSON, lacks its code, or whose songs or Recordcount fail to
+            // parse is shown as a failed request, as the list request does, and the waiting
+            // indicator and IsLock are released.
+            try
             {
-                try
+                //在这里接收服务器返回的信息
+                string jsonstr = postData.text;
+
+                JsonData jb = JsonMapper.ToObject(jsonstr);
+                if (jb["code"].ToString().Equals("200"))
                 {
                     if (jb["message"].ToString().Equals("Success"))
                     {
@@ -183,6 +198,8 @@ public class ZLSongs : UIBass
                         {
                             transform.Find("Category/SongList/SongListScrollRect/Text").GetComponent<Text>().text = string.Empty;
                             List<Songjason> songjasons = JsonMapper.ToObject<List<Songjason>>(jb["content"].ToJson());
+                            // Same paging rule as the list request.
+                            GrobalVariable.ObjSearchCategroyContent[categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
                             foreach (var item in songjasons)
                             {
                                 // Songs already in the search list are skipped.
@@ -211,8 +228,6 @@ public class ZLSongs : UIBass
                                     }
                                 }
                             }
-                            // Same paging rule as the list request.
-                            GrobalVariable.ObjSearchCategroyContent[categoryid].PageCount = int.Parse(jb["Recordcount"].ToString());
                             GrobalVariable.ObjSearchCategroyContent[categoryid].PageIndex++;
                         }
                     }
@@ -224,22 +239,25 @@ public class ZLSongs : UIBass
                         }
                     }
                 }
-                catch
+                else if (jb["code"].ToString().Equals("NoData"))
                 {
+                    if (GrobalVariable.ObjSearchCategroyContent[categoryid].Songs.Count == 0)
+                    {
+                        transform.Find("Category/SongList/SongListScrollRect/Text").GetComponent<Text>().text = "您没有购买或上传该类别下的曲目！";
+                    }
                 }
+
+                ObjZLSongs.AddCurrentSerchSongs();
+                ObjZLSongs.SerchCallScrollRectUpdateData();
+                Delegates.OnWaittingEvent(string.Empty);
             }
-            else if (jb["code"].ToString().Equals("NoData"))
+            catch
             {
-                if (GrobalVariable.ObjSearchCategroyContent[categoryid].Songs.Count == 0)
-                {
-                    transform.Find("Category/SongList/SongListScrollRect/Text").GetComponent<Text>().text = "您没有购买或上传该类别下的曲目！";
-                }
+                TinyTeam.UI.TTUIPage.ShowPage<Prompt_UI>();
+                Delegates.OnNoticeDelegate("Networkerror");
+                Delegates.OnWaittingEvent(string.Empty);
+                ObjZLSongs.IsLock = true;
             }
-
-            ObjZLSongs.AddCurrentSerchSongs();
-            ObjZLSongs.SerchCallScrollRectUpdateData();
-            Delegates.OnWaittingEvent(string.Empty);
-
         }
     }
 
