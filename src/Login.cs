@@ -260,9 +260,9 @@ public class Login : UIBass
                 switch (jsonData["message"].ToString())
                 {
                     case "Success":
-                        string jcode = jsonData["content"]["UserName"].ToString();
-                        string jserdata = jsonData["content"]["Token"].ToString();
-                        string acinto = jsonData["content"]["Account"].ToString();
+                        string userName = jsonData["content"]["UserName"].ToString();
+                        string token = jsonData["content"]["Token"].ToString();
+                        string account = jsonData["content"]["Account"].ToString();
                         string fnick = string.Empty;
                         string roleid = string.Empty;
                         if (jsonData["content"]["F_NickName"] != null)
@@ -289,7 +289,7 @@ public class Login : UIBass
 
                         GrobalVariable.masteruser.gamecurrency = int.Parse(jsonData["content"]["Score"].ToString());
 
-                        GrobalVariable.masteruser.Updatename(jcode, jserdata, acinto, roleid,phone);
+                        GrobalVariable.masteruser.Updatename(userName, token, account, roleid,phone);
                         GrobalVariable.masteruser.UpdateSchool(fnick, address, string.Empty);
                         GrobalVariable.masteruser.UpdateScore((int)float.Parse(jsonData["content"]["Money"].ToString()), (int)float.Parse(jsonData["content"]["Score"].ToString()), (int)float.Parse(jsonData["content"]["Diamonds"].ToString()));
                         GrobalVariable.masteruser.UpdateCount(
@@ -335,15 +335,15 @@ public class Login : UIBass
                 switch (jsonData["message"].ToString())
                 {
                     case "Success":
-                        string jcode = jsonData["content"]["UserName"].ToString();
-                        string jserdata = jsonData["content"]["Token"].ToString();
-                        string acinto = jsonData["content"]["Account"].ToString();
+                        string userName = jsonData["content"]["UserName"].ToString();
+                        string token = jsonData["content"]["Token"].ToString();
+                        string account = jsonData["content"]["Account"].ToString();
 
-                        GrobalVariable.masteruser.Updatename(jcode, jserdata, acinto, string.Empty, phone );
+                        GrobalVariable.masteruser.Updatename(userName, token, account, string.Empty, phone );
                         GrobalVariable.masteruser.gamecurrency = int.Parse(jsonData["content"]["Score"].ToString());
                         GrobalVariable.masteruser.UpdateScore((int)float.Parse(jsonData["content"]["Money"].ToString()), (int)float.Parse(jsonData["content"]["Score"].ToString()), (int)float.Parse(jsonData["content"]["Diamonds"].ToString()));
 
-                        GrobalVariable.masteruser.Updatename(jsonData["content"]["UserName"].ToString(), jsonData["content"]["Token"].ToString(), acinto, string.Empty, phone);
+                        GrobalVariable.masteruser.Updatename(jsonData["content"]["UserName"].ToString(), jsonData["content"]["Token"].ToString(), account, string.Empty, phone);
                         if (action != null)
                         {
                             action(string.Empty);
