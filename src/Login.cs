@@ -55,7 +55,7 @@ public class Login : UIBass
     public InputField yzInputField;
 
 
-    private int cid = 60;
+    private int countdown = 60;
     private float time_temp = 0.0f;
     private bool cout_down_lock = false;
 
@@ -176,7 +176,7 @@ public class Login : UIBass
             jsondata["phone"] = phone;
             this.GetYzm(jsondata.ToJson(), null);
             this.cout_down_lock = true;
-            cid = 60;
+            countdown = 60;
         });
 
         //显示注册协议
@@ -206,7 +206,7 @@ public class Login : UIBass
         else if (Login_Type == 1)
         {
             cout_down_lock = false;
-            cid = 60;
+            countdown = 60;
             YZM_Text.text = "获取验证码";
             YZM_Login(string.Empty);
         }
@@ -376,12 +376,12 @@ public class Login : UIBass
             if (time_temp >= 1.0f)
             {
                 time_temp = 0.0f;
-                cid--;
-                YZM_Text.text = string.Format("{0}s", cid);
-                if (cid <= 0)
+                countdown--;
+                YZM_Text.text = string.Format("{0}s", countdown);
+                if (countdown <= 0)
                 {
                     cout_down_lock = false;
-                    cid = 60;
+                    countdown = 60;
                     YZM_Text.text = "获取验证码";
                 }
             }
