@@ -18,10 +18,10 @@ public class Md5
         string md5Str = string.Empty;
         byte[] buffer = System.Text.Encoding.UTF8.GetBytes(str);
         using MD5 md5 = MD5.Create();
-        byte[] bolangInfo = md5.ComputeHash(buffer);
-        for (int i = 0; i < bolangInfo.Length; i++)
+        byte[] hash = md5.ComputeHash(buffer);
+        for (int i = 0; i < hash.Length; i++)
         {
-            md5Str += Convert.ToString(bolangInfo[i], 16).PadLeft(2, '0');
+            md5Str += Convert.ToString(hash[i], 16).PadLeft(2, '0');
         }
         md5Str = md5Str.PadLeft(32, '0');
         return md5Str;
