@@ -55,15 +55,15 @@ public class EditInfoUI : MonoBehaviour {
         // Both cached sizes start at 0, so the first frame always fits the layout; later frames
         // refit only when the screen size changes.
         if ( _width != Screen.width || _height != Screen.height ) {
-            // This local shadows the field. The height stays fixed at the design height and the
+            // The height stays fixed at the design height and the
             // width follows the screen's aspect. For example, a design height of 720 on a
             // 1920x1080 screen gives 1280.
-            float _width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
             //在非16:9分辨率下如果使用宽度适配，会导致文字与图片出现形变。
-            this.gameObject.GetComponent<RectTransform>( ).sizeDelta = new Vector2( _width, GrobalVariable._Screen_Hight );
+            this.gameObject.GetComponent<RectTransform>( ).sizeDelta = new Vector2( width, GrobalVariable._Screen_Hight );
             // A uniform scale maps the fitted width onto the screen. The aspect ratios already
             // match, so the height fits too and nothing is stretched (1920 / 1280 = 1.5).
-            float _scale = Screen.width / _width;
+            float _scale = Screen.width / width;
             // The fields take the new size only here, after the local width has been used.
             this._width = Screen.width;
             this._height = Screen.height;

@@ -31,14 +31,14 @@ public class NoticeUI : MonoBehaviour
         // always resizes.
         if (_width != Screen.width || _height != Screen.height)
         {
-            float aa = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(aa, GrobalVariable._Screen_Hight);
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
             // For example, a fixed height of 720 at 1920x1080 gives width 1280 and scale 1.5,
             // which fills the window width.
-            float mm = Screen.width / aa;
+            float scale = Screen.width / width;
             _width = Screen.width;
             _height = Screen.height;
-            gameObject.GetComponent<RectTransform>().localScale = new Vector3(mm, mm, mm);
+            gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
     }
 

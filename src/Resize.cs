@@ -24,10 +24,10 @@ public class Resize : MonoBehaviour {
             gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(_w, GrobalVariable._Screen_Hight);
             // Scale that maps the design width to real pixels, applied evenly on all axes to keep
             // proportions.
-            float f = Screen.width / _w;
+            float scale = Screen.width / _w;
             _width = Screen.width;
             _height = Screen.height;
-            gameObject.GetComponent<RectTransform>().localScale = new Vector3(f, f, f);
+            gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
     }
 }

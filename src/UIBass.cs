@@ -18,10 +18,10 @@ public class UIBass : MonoBehaviour {
             gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
 
             // Example: with a height of 768 on a 2048×1536 screen, width is 1024 and scale is 2.
-            float ipadscale = Screen.width / width;
+            float scale = Screen.width / width;
             _width = Screen.width;
             _height = Screen.height;
-            gameObject.GetComponent<RectTransform>().localScale = new Vector3(ipadscale, ipadscale, ipadscale);
+            gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         } 
 	}
 }
