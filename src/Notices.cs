@@ -11,7 +11,7 @@ public class Notices : MonoBehaviour {
 	private Scrollbar _scrollbar ;
 	private float times;
 	private float _t;
-	private int l = 150;
+	private int scrollSpeed = 150;
 	/// <summary>
 	/// 0为左右， 1为上下
 	/// </summary>
@@ -57,12 +57,12 @@ public class Notices : MonoBehaviour {
 			if (_t >= 3) {
 				// After a 3 s hold, the text scrolls a step proportional to 150 / text size, so
 				// the pixel speed stays roughly constant whatever the text length.
-				_scrollbar.value -= 0.001f * (l * 1.0f / _text.preferredHeight);
+				_scrollbar.value -= 0.001f * (scrollSpeed / _text.preferredHeight);
 			}
 
 		} else {
 			if (_t >= 3) {
-				_scrollbar.value += 0.001f * (l*1f / _text.preferredWidth);
+				_scrollbar.value += 0.001f * (scrollSpeed / _text.preferredWidth);
 			}
 		}
 		// At the end of the scroll it waits 10 s, then resets to the start and the 3 s hold begins
