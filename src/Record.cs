@@ -37,27 +37,27 @@ public class Record : MonoBehaviour {
                 // Cleared before parsing, so an error code or an empty reply leaves the list empty
                 // rather than keeping old records.
                 GrobalVariable.studyRecordJson.Clear();
-                JsonData IsLogin = JsonMapper.ToObject(_postData.text);
-                if (IsLogin["code"].ToString().Equals("200"))
+                JsonData reply = JsonMapper.ToObject(_postData.text);
+                if (reply["code"].ToString().Equals("200"))
                 {
-                    if (IsLogin["message"].ToString().Equals("Success"))
+                    if (reply["message"].ToString().Equals("Success"))
                     {
                    
                         try
                         {
                             // "NoData" or empty content leaves the list empty; parse failures are only
                             // logged.
-                            if (IsLogin["content"].ToString().Equals("NoData") || IsLogin["content"].ToString() == string.Empty || IsLogin["content"].ToString() == null)
+                            if (reply["content"].ToString().Equals("NoData") || reply["content"].ToString() == string.Empty || reply["content"].ToString() == null)
                             {
 
                             }
                             else
                             {
-                                System.Collections.Generic.List<StudyRecordJson> JClass = JsonMapper.ToObject<System.Collections.Generic.List<StudyRecordJson>>(IsLogin["content"].ToJson());
+                                System.Collections.Generic.List<StudyRecordJson> records = JsonMapper.ToObject<System.Collections.Generic.List<StudyRecordJson>>(reply["content"].ToJson());
 
-                                foreach (StudyRecordJson L in JClass)
+                                foreach (StudyRecordJson record in records)
                                 {
-                                    GrobalVariable.studyRecordJson.Add(L);
+                                    GrobalVariable.studyRecordJson.Add(record);
                                 }
                             }
                        
@@ -66,7 +66,7 @@ public class Record : MonoBehaviour {
                             Debug.Log(e.Message);
                         }
                     }
-                    else if (IsLogin["message"].ToString().Equals("NoLogin"))
+                    else if (reply["message"].ToString().Equals("NoLogin"))
                     {
                          // A "NoLogin" reply raises the logged-out event but still refreshes the now
                          // empty list below.
