@@ -3,13 +3,13 @@ using System;
 public class Delegates
 {
     //通知
-    public delegate void NoticeDelegate(string spritename);
+    public delegate void NoticeDelegate(string message);
     public static NoticeDelegate NoticeEvent;
-    public static void OnNoticeDelegate(string spritename)
+    public static void OnNoticeDelegate(string message)
     {
         if (NoticeEvent != null)
         {
-            NoticeEvent(spritename);
+            NoticeEvent(message);
         }
        
     }
@@ -148,11 +148,11 @@ public class Delegates
     //乐器输入事件
     public delegate void InstrHitDelegate(string instrname);
     public static InstrHitDelegate InstrHitEvent;
-    public static void OnInstrHitEvent(string log)
+    public static void OnInstrHitEvent(string instrname)
     {
         if (InstrHitEvent != null)
         {
-            InstrHitEvent(log);
+            InstrHitEvent(instrname);
         }
     }
 

@@ -31,17 +31,17 @@ public class Prompt_UI : TTUIPage
         Button_AlarmClose_Obj.GetComponent<Button>().onClick.AddListener(() => { Hide(); });
     }
 
-    private void Listener(string spritename)
+    private void Listener(string message)
     {
         // The literal "hide" is a command to close the popup; any other string is shown as message
         // text.
-        if (spritename.Equals("hide"))
+        if (message.Equals("hide"))
         {
             Hide();
         }
         else
         {
-            AlarmContent_Obj.GetComponent<Text>().text = spritename;
+            AlarmContent_Obj.GetComponent<Text>().text = message;
             Image_Waiting_Obj.SetActive(false);
             Button_AlarmClose_Obj.SetActive(true);
 
