@@ -265,9 +265,9 @@ public abstract class AnimatorBase : MonoBehaviour
             if (factor >= 1)
             {
                 // Swapping the ends reverses the fade each half cycle.
-                Color transform = _color;
+                Color swap = _color;
                 _color = _color_end;
-                _color_end = transform;
+                _color_end = swap;
                 time_temp = 0;
             }
             yield return null;
