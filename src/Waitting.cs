@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Waitting : MonoBehaviour
 {
-    public bool Isbool;
+    public bool HidePending;
     private float _time;
     public WaittingUI _wattingUi;
 
@@ -11,13 +11,13 @@ public class Waitting : MonoBehaviour
     {
         // Clears any value set in the Inspector, so waiting only begins once another part sets the
         // flag.
-        Isbool = false;
+        HidePending = false;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (Isbool)
+        if (HidePending)
         {
             _time += Time.deltaTime;
             // Hides once accumulated frame time reaches 0.5 seconds; a long frame can overshoot,
@@ -27,7 +27,7 @@ public class Waitting : MonoBehaviour
                 // Resetting lets the next flag start a fresh half-second wait.
                 _time = 0.0f;
                 _wattingUi.Hide();
-                Isbool = false;
+                HidePending = false;
             }
         }
     }

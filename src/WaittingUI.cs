@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using TinyTeam.UI;
 
 /// <summary>
-/// Page whose visible state is driven by the Waitting component's Isbool flag.
+/// Page whose visible state is driven by the Waitting component's HidePending flag.
 /// </summary>
 public class WaittingUI : TTUIPage
 {
@@ -23,11 +23,11 @@ public class WaittingUI : TTUIPage
         // Hands this page to the component so it can act on it later; Refresh clears the flag
         // again.
         this.transform.GetComponent<Waitting>()._wattingUi = this;
-        this.transform.GetComponent<Waitting>().Isbool = true;
+        this.transform.GetComponent<Waitting>().HidePending = true;
     }
 
     public override void Refresh()
     {
-        this.transform.GetComponent<Waitting>().Isbool = false;
+        this.transform.GetComponent<Waitting>().HidePending = false;
     }
 }
