@@ -138,10 +138,9 @@ public class UpdateUI : MonoBehaviour
     {
             CloseRequest();
             //删除临时文件，如果已存在
-            string strTmpFile = saveFile;
-            if (File.Exists(strTmpFile))
+            if (File.Exists(saveFile))
             {
-                File.Delete(strTmpFile);
+                File.Delete(saveFile);
             }
 
             //开始下载（等回应时不阻塞主线程）
@@ -157,7 +156,7 @@ public class UpdateUI : MonoBehaviour
             }
             long countLength = response.Result.ContentLength;//获得下载数据总长度
                 long lStartPos = 0;
-                FileStream fs = new FileStream(strTmpFile, FileMode.Create);
+                FileStream fs = new FileStream(saveFile, FileMode.Create);
 
                 if (lStartPos > 0)
                 {
