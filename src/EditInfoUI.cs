@@ -19,7 +19,7 @@ public class EditInfoUI : MonoBehaviour {
             _jd["Token"] = GrobalVariable.masteruser.Token;
             _jd["Name"] = InputField.text;
             string _jd_Str = _jd.ToJson( );
-            SendMessage( _jd_Str );
+            SaveUserName( _jd_Str );
             
         } );
         this.gameObject.transform.Find( "CloseBtn" ).GetComponent<UnityEngine.UI.Button>( ).onClick.AddListener( ( ) => {
@@ -75,7 +75,7 @@ public class EditInfoUI : MonoBehaviour {
     /// 保存用户名
     /// </summary>
     /// <param name="jsonstr"></param>
-    public void SendMessage ( string jsonstr ) {
+    public void SaveUserName ( string jsonstr ) {
 
         WWWForm _wform = new WWWForm( );
         // The whole JSON goes into one form field with an empty name. All three posts build their
