@@ -106,7 +106,7 @@ public class Login : UIBass
             }
             jsonStr = Messages.normalmsg(MessageType.Waitting.ToString(), "waitting"); 
             TTUIPage.ShowPage<Prompt_UI>(jsonStr);
-            Login_Btn();
+            LogIn();
         });
 
         //手机登陆
@@ -188,7 +188,7 @@ public class Login : UIBass
     /// <summary>
     /// 登陆
     /// </summary>
-    private void Login_Btn()
+    private void LogIn()
     {
         string username = string.Empty;
         string pwd = string.Empty;
@@ -405,7 +405,7 @@ public class Login : UIBass
             AcInputField.text = PlayerPrefs.GetString("_AccountNum", "DefaultValue");
             PsInputField.text = PlayerPrefs.GetString("_PassWord", "DefaultValue");
             Login_Type = 0;
-            Login_Btn();
+            LogIn();
         }
         
     }
