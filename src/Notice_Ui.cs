@@ -21,10 +21,10 @@ public class Notice_UI : TTUIPage {
         //开启相机正交模式，防止预制体错乱
         Camera.main.orthographic = true;
         // Without NoticeFormat data the page closes itself instead of showing an empty notice.
-        NoticeFormat tf = data != null ? data as NoticeFormat : null;
-        if (tf != null)
+        NoticeFormat notice = data != null ? data as NoticeFormat : null;
+        if (notice != null)
         {
-            gameObject.GetComponent<NoticeUI> ().Show (tf);
+            gameObject.GetComponent<NoticeUI> ().Show (notice);
 		} else {
 			ClosePage<Notice_UI> ();
 		}
