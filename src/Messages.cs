@@ -21,45 +21,45 @@ public class Messages
 	/// <summary>
 	/// 6参数
 	/// </summary>
-	public static string RequestMsg1 (string m1, string c1,string m2,string c2,string m3,string c3)
+	public static string RequestMsg1 (string key1, string value1,string key2,string value2,string key3,string value3)
 	{
 		// Keys come from the caller; if two keys are equal, the later value overwrites the earlier
 		// one and the output has fewer than three fields.
 		JsonData data = new JsonData ();
-		data [m1] = c1;
-		data [m2] = c2;
-		data [m3] = c3;
+		data [key1] = value1;
+		data [key2] = value2;
+		data [key3] = value3;
 		return data.ToJson ();
 	}
 	/// <summary>
 	/// 2参数
 	/// </summary>
-	public static string RequestMsg2 (string m1, string c1)
+	public static string RequestMsg2 (string key1, string value1)
 	{
 		JsonData data = new JsonData ();
-		data [m1] = c1;
+		data [key1] = value1;
 		return data.ToJson ();
 	}
 	/// <summary>
 	/// 4参数
 	/// </summary>
-	public static string RequestMsg3 (string m1, string c1,string m2,string c2)
+	public static string RequestMsg3 (string key1, string value1,string key2,string value2)
 	{
 		JsonData data = new JsonData ();
-		data [m1] = c1;
-		data [m2] = c2;
+		data [key1] = value1;
+		data [key2] = value2;
 		return data.ToJson ();
 	}
 	/// <summary>
 	/// 2参数
 	/// </summary>
-	public static string RequestMsg1 (string c1, string c2)
+	public static string RequestMsg1 (string message, string content)
 	{
 		// Same output as normalmsg, but both arguments are required. It overloads the six-argument
 		// RequestMsg1 only by parameter count.
 		JsonData data = new JsonData ();
-		data ["Message"] = c1;
-		data ["Content"] = c2;
+		data ["Message"] = message;
+		data ["Content"] = content;
 		return data.ToJson ();
 	}
 	/// <summary>
