@@ -45,7 +45,7 @@ public class BuleDevice
 public class Main : MonoBehaviour
 {
     public static string Ble_data = string.Empty;
-    private static int cameraxize = 0;
+    private static int cameraSize = 0;
 
     public Camera _maincamera;
     private bool _connected;
@@ -97,10 +97,10 @@ public class Main : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (cameraxize != Screen.height / 2)
+        if (cameraSize != Screen.height / 2)
         {
-            cameraxize = Screen.height / 2;
-            _maincamera.orthographicSize = cameraxize;
+            cameraSize = Screen.height / 2;
+            _maincamera.orthographicSize = cameraSize;
         }
 
         SubscribeCharacteristicWithDeviceAddress();
