@@ -100,7 +100,7 @@ public class GameObjectManager : MonoBehaviour
             // The list index is the key the sequential cursor looks up.
             nf.NoteID = i;
             nf.Top_Limit = LimitPosition[12].y;
-            nf.Button_Limit = LimitPosition[13].y;
+            nf.Bottom_Limit = LimitPosition[13].y;
             
 
             // Only hand 1 uses the first lane set. Every other value, including 0 and 2, uses the

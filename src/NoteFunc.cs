@@ -14,7 +14,7 @@ public class NoteFunc{
     public Vector3 Destroy_Position;//音符销毁点
     float BufferTime;//（音符延时创建）
     public float Top_Limit;//最大击中边界
-    public float Button_Limit;//最小击中边界
+    public float Bottom_Limit;//最小击中边界
     //总共1600毫秒的延时，从中央开始移动，再反方向对应移动
     const float Delaytime = 800;
     
@@ -114,10 +114,10 @@ public class NoteFunc{
     /// </summary>
     public float Hited()
     {
-        // Returns the distance to End_Position only when y lies within [Button_Limit, Top_Limit].
+        // Returns the distance to End_Position only when y lies within [Bottom_Limit, Top_Limit].
         // Otherwise it returns float.MaxValue, so a caller taking the minimum ignores this note.
         float offset =  Vector3.Distance(obj_tranform.localPosition, End_Position);
-        if (obj_tranform.localPosition.y >= Button_Limit)
+        if (obj_tranform.localPosition.y >= Bottom_Limit)
         {
             if (obj_tranform.localPosition.y <= Top_Limit)
             {
