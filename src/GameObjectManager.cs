@@ -168,9 +168,9 @@ public class GameObjectManager : MonoBehaviour
 
 		// Every hand branch takes the same prefab; only the hit type chooses it.
 		if(nf.hittype == HitType.High){
-			if(nf.lefthand == 1){
+			if(nf.hand == 1){
 				_tmpb= ResourceManager.Instance.GetObjectFromPool("Slap",true,0);	
-			}else if (nf.lefthand == 2){
+			}else if (nf.hand == 2){
 				_tmpb = 	ResourceManager.Instance.GetObjectFromPool("Slap",true,0);					
 			}else{
 				_tmpb = ResourceManager.Instance.GetObjectFromPool("Slap", true,0);	
@@ -182,9 +182,9 @@ public class GameObjectManager : MonoBehaviour
 				nf.LoadGameObject (_tmpb,time,hori);
 			}			
 		}else if(nf.hittype == HitType.Middle){
-			if(nf.lefthand == 1){
+			if(nf.hand == 1){
 			_tmpb= ResourceManager.Instance.GetObjectFromPool("Tone",true,0);	
-			}else if (nf.lefthand == 2){
+			}else if (nf.hand == 2){
 			_tmpb = ResourceManager.Instance.GetObjectFromPool("Tone",true,0);	
 			}else{
 				_tmpb = ResourceManager.Instance.GetObjectFromPool("Tone",true,0);	
@@ -196,9 +196,9 @@ public class GameObjectManager : MonoBehaviour
 				nf.LoadGameObject (_tmpb,time,hori);
 			}			
 		}else{			
-			if(nf.lefthand == 1){
+			if(nf.hand == 1){
 			_tmpb= ResourceManager.Instance.GetObjectFromPool("Bass",true,0);	
-			}else if (nf.lefthand == 2){
+			}else if (nf.hand == 2){
 				_tmpb = 	ResourceManager.Instance.GetObjectFromPool("Bass",true,0);						
 			}else{
 				_tmpb = ResourceManager.Instance.GetObjectFromPool("Bass",true,0);
@@ -228,11 +228,11 @@ public class GameObjectManager : MonoBehaviour
 
         if (nf.hittype == HitType.High)
         {
-            if (nf.lefthand == 1)
+            if (nf.hand == 1)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Slap", true, 0);
             }
-            else if (nf.lefthand == 2)
+            else if (nf.hand == 2)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Slap", true, 0);
             }
@@ -250,11 +250,11 @@ public class GameObjectManager : MonoBehaviour
         }
         else if (nf.hittype == HitType.Middle)
         {
-            if (nf.lefthand == 1)
+            if (nf.hand == 1)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Tone", true, 0);
             }
-            else if (nf.lefthand == 2)
+            else if (nf.hand == 2)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Tone", true, 0);
             }
@@ -272,11 +272,11 @@ public class GameObjectManager : MonoBehaviour
         }
         else
         {
-            if (nf.lefthand == 1)
+            if (nf.hand == 1)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Bass", true, 0);
             }
-            else if (nf.lefthand == 2)
+            else if (nf.hand == 2)
             {
                 _tmpb = ResourceManager.Instance.GetObjectFromPool("Friuts_Bass", true, 0);
             }

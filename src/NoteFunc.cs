@@ -30,7 +30,7 @@ public class NoteFunc{
 
     public bool Is_Hited = false;
     //左右手
-    public int lefthand;
+    public int hand;
     public bool islefthand = true;//左手为真
     public float End_Time { get; set; } //移动结束时间
     #endregion
@@ -44,7 +44,7 @@ public class NoteFunc{
         audiotype = ht;
         // In vertical mode, _left equal to 1 marks a left-hand note.
         if(!horizontal){//左右手演奏
-            lefthand = _left;
+            hand = _left;
             islefthand = _left == 1 ? true : false;
             
             Instance_y(x, endtime);
