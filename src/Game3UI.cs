@@ -576,23 +576,23 @@ public class Game3UI : MonoBehaviour
             if (jd_result["message"].ToString().Equals("Success") && !jd_result["content"].ToString().Equals("null"))
             {
                 string json = jd_result["content"].ToJson();
-                List<Rank> ffff = LitJson.JsonMapper.ToObject<List<Rank>>(json);
+                List<Rank> Ranklist = LitJson.JsonMapper.ToObject<List<Rank>>(json);
                 Rank r = new Rank();
                 r.Name = GrobalVariable.masteruser.UserName;
                 r.Score = (int)Score;
                 r.Songid = CurrentSong.id;
-                ffff.Add(r);
-                TinyTeam.UI.TTUIPage.ShowPage<GameEnd_UI>(ffff);
+                Ranklist.Add(r);
+                TinyTeam.UI.TTUIPage.ShowPage<GameEnd_UI>(Ranklist);
             }
             else if (jd_result["content"].ToString().Equals("null"))
             {
-                List<Rank> ffff = new List<Rank>();
+                List<Rank> Ranklist = new List<Rank>();
                 Rank r = new Rank();
                 r.Name = GrobalVariable.masteruser.UserName;
                 r.Score = (int)Score;
                 r.Songid = CurrentSong.id;
-                ffff.Add(r);
-                TinyTeam.UI.TTUIPage.ShowPage<GameEnd_UI>(ffff);
+                Ranklist.Add(r);
+                TinyTeam.UI.TTUIPage.ShowPage<GameEnd_UI>(Ranklist);
             }
             else
             {

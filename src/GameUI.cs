@@ -781,25 +781,25 @@ public class GameUI : MonoBehaviour
     void InitNoteList()
     {
         GameObject Friuts = transform.Find("Friuts").gameObject;
-        List<Note> f_h = new List<Note>();
+        List<Note> notes = new List<Note>();
         List<List<Note>> ll = new List<List<Note>>();
         assy.Out_Normal_Hands.ForEach(i =>
         {
-            f_h.Add(i);
+            notes.Add(i);
         });
         foreach (var item in assy.Out_Legato_Hands)
         {
             item.ForEach(i =>
             {
-                f_h.Add(i);
+                notes.Add(i);
             });
         }
-        f_h.Sort((Note a, Note b) =>
+        notes.Sort((Note a, Note b) =>
         {
             return a.Starttime.CompareTo(b.Starttime);
         });
-        Total_Note_Count = f_h.Count;
-        GameObjectManager.Instance.Init_y(Friuts, f_h, CurrentSong.factor);
+        Total_Note_Count = notes.Count;
+        GameObjectManager.Instance.Init_y(Friuts, notes, CurrentSong.factor);
 
         InitBarList();
     }
