@@ -532,7 +532,6 @@ public class Game3UI : MonoBehaviour
     {
         GameObject play_parent = transform.Find("Friuts").gameObject;
         List<Note> _NoteList = new List<Note>();
-        List<List<Note>> _NoteListlist = new List<List<Note>>();
         // Normal and legato notes are merged and ordered by start time. The note total counts
         // both.
         assy.Out_Normal_Hands.ForEach(i => _NoteList.Add(i));

@@ -782,7 +782,6 @@ public class GameUI : MonoBehaviour
     {
         GameObject Friuts = transform.Find("Friuts").gameObject;
         List<Note> notes = new List<Note>();
-        List<List<Note>> ll = new List<List<Note>>();
         assy.Out_Normal_Hands.ForEach(i =>
         {
             notes.Add(i);
