@@ -496,7 +496,7 @@ public class Game3UI : MonoBehaviour
         assy.LoadMidi(tmpPath, 1f);
         File.Delete(tmpPath);
         // The first tempo entry sets the displayed tempo.
-        Song_Tempo = (int)assy.Tempolist[0].Tempo;
+        Song_Tempo = assy.Tempolist[0].Tempo;
 
         InitNoteList();
 

@@ -92,7 +92,7 @@ public class GameObjectManager : MonoBehaviour
 			// A Starttime of 2 with a factor of 0.5 gives 1. The absolute time is shifted by the
 			// shared buffer time.
 			float start_time  = note.Starttime * factor;
-			float abs_time = (float)note.Absolutetime + GrobalVariable.Buffer_Time;		 
+			float abs_time = note.Absolutetime + GrobalVariable.Buffer_Time;		 
 			int _lr = note.LR;
 
             NoteFunc nf = new NoteFunc(start_time, abs_time

@@ -727,7 +727,7 @@ public class GameUI : MonoBehaviour
         File.Delete(modelstr);
 
         // Uses the first tempo entry, so Tempolist must not be empty.
-        Song_Tempo = (int)assy.Tempolist[0].Tempo;
+        Song_Tempo = assy.Tempolist[0].Tempo;
 
         InitNoteList();
         // Slots are primed at time 0 so notes are in place before the clock starts.
