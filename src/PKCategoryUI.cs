@@ -347,12 +347,12 @@ public class PKCategoryUI : MonoBehaviour
             // Height stays at _Screen_Hight and width follows the aspect ratio; scale then fits it
             // to the screen. Example: height 720 on a 1920x1080 screen gives width 1280 and scale
             // 1.5.
-            float num = GrobalVariable._Screen_Hight * (float)Screen.width / (float)Screen.height;
-            base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(num, GrobalVariable._Screen_Hight);
-            float num2 = (float)Screen.width / num;
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
+            float scale = Screen.width / width;
             this._width = Screen.width;
             this._height = Screen.height;
-            base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(num2, num2, num2);
+            base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
         if (this.isshowpk)
         {
