@@ -118,13 +118,13 @@ public class PKCategoryUI : MonoBehaviour
     /// </summary>
     private int GetPageCount(int num, int perpagenum)
     {
-        int num2 = num % perpagenum;
-        int num3 = num / perpagenum;
-        if (num2 != 0)
+        int remainder = num % perpagenum;
+        int fullPages = num / perpagenum;
+        if (remainder != 0)
         {
-            return num3 + 1;
+            return fullPages + 1;
         }
-        return num3;
+        return fullPages;
     }
 
     private void resetCategoryPos()
