@@ -32,12 +32,12 @@ public class GameEndPKUI : MonoBehaviour
         // ratio, and the result is scaled to the window width.
         if (_width != Screen.width || _height != Screen.height)
         {
-            float aa = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(aa, GrobalVariable._Screen_Hight);
-            float mm = Screen.width / aa;
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
+            float scale = Screen.width / width;
             _width = Screen.width;
             _height = Screen.height;
-            gameObject.GetComponent<RectTransform>().localScale = new Vector3(mm, mm, mm);
+            gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
     }
 

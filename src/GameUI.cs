@@ -146,10 +146,10 @@ public class GameUI : MonoBehaviour
         // 1920/1280 = 1.5.
         if (_width != Screen.width || _height != Screen.height)
         {
-            float tempDeltaConstant = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(tempDeltaConstant, GrobalVariable._Screen_Hight);
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
 
-            float _frame_scale_ = Screen.width / tempDeltaConstant;
+            float _frame_scale_ = Screen.width / width;
             _width = Screen.width;
             _height = Screen.height;
 

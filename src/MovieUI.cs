@@ -44,14 +44,14 @@ public class MovieUI : MonoBehaviour
             gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
             // 1.7777778 is 16/9. If a 16:9 frame at this width would be taller than the design
             // height, a fixed 1280x720 is used instead.
-            float sfirst = width / 1.7777778f;
-            if (sfirst > GrobalVariable._Screen_Hight)
+            float height = width / 1.7777778f;
+            if (height > GrobalVariable._Screen_Hight)
             {
                 MovieTexture.GetComponent<RectTransform>().sizeDelta = new Vector2(1280, 720);
             }
             else
             {
-                MovieTexture.GetComponent<RectTransform>().sizeDelta = new Vector2(width, sfirst);
+                MovieTexture.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             }
         }
         if (_videoplayer.isPlaying)
