@@ -260,7 +260,7 @@ public class Game3UI : MonoBehaviour
                 else
                 {
                     CurrentSong.pk.F_ChallengedScore = (int)(100f * Score / Total_Note_Count);
-                    PostChallenged2(CurrentSong.pk.ToJason().ToJson());
+                    PostUpdateChallenged(CurrentSong.pk.ToJason().ToJson());
                 }
             }
             _CoroutineLock = true;
@@ -629,13 +629,13 @@ public class Game3UI : MonoBehaviour
     }
 
     //pk挑战记录
-    public void PostChallenged2(string jsonstr)
+    public void PostUpdateChallenged(string jsonstr)
     {
         WWWForm _wform = new WWWForm();
         _wform.AddField("", jsonstr);
-        StartCoroutine(SendChallenged2(InterfaceUrl.UpdateChallenged, _wform));
+        StartCoroutine(SendUpdateChallenged(InterfaceUrl.UpdateChallenged, _wform));
     }
-    IEnumerator SendChallenged2(string _url, WWWForm _wform)
+    IEnumerator SendUpdateChallenged(string _url, WWWForm _wform)
     {
         using WWW postData = new WWW(_url, _wform);
         yield return postData;

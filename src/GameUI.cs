@@ -396,7 +396,7 @@ public class GameUI : MonoBehaviour
                 else
                 {
                     CurrentSong.pk.F_ChallengedScore = (int)(100.0f * Score / Total_Note_Count);
-                    PostChallenged2(CurrentSong.pk.ToJason().ToJson());
+                    PostUpdateChallenged(CurrentSong.pk.ToJason().ToJson());
                 }
             }
             // Set after starting the post, so a later FixedUpdate past the song end does not post
@@ -903,14 +903,14 @@ public class GameUI : MonoBehaviour
     /// 发起挑战,再次挑战
     /// </summary>
     /// <param name="jsonstr"></param>
-    public void PostChallenged2(string jsonstr)
+    public void PostUpdateChallenged(string jsonstr)
     {
         WWWForm wform = new WWWForm();
         wform.AddField(string.Empty, jsonstr);
-        StartCoroutine(SendChallenged2(InterfaceUrl.UpdateChallenged, wform));
+        StartCoroutine(SendUpdateChallenged(InterfaceUrl.UpdateChallenged, wform));
     }
 
-    IEnumerator SendChallenged2(string _url, WWWForm _wform)
+    IEnumerator SendUpdateChallenged(string _url, WWWForm _wform)
     {
         using WWW postData = new WWW(_url, _wform);
 
