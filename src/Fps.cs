@@ -29,8 +29,7 @@ public class Fps : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = _accum / _frames;
-            string format = System.String.Format("{0:F2}FPS", fps);
-            m_FPS = format;
+            m_FPS = System.String.Format("{0:F2}FPS", fps);
 
             _timeLeft = _updateInterval;
             _accum = 0.0f;
