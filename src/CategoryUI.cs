@@ -129,12 +129,12 @@ public class CategoryUI : MonoBehaviour
     /// </summary>
     private int GetPageCount(int num,int perpagenum)
     {
-        var y = num % perpagenum;
-        var j = num / perpagenum;
-        if (y != 0)
-            return j + 1;
+        var remainder = num % perpagenum;
+        var fullpages = num / perpagenum;
+        if (remainder != 0)
+            return fullpages + 1;
         else
-            return j;
+            return fullpages;
     }
 
     private void resetCategoryPos()
@@ -314,16 +314,16 @@ public class CategoryUI : MonoBehaviour
 
         if (postData.error == null)
         {
-            List<DortedexSonginfo> tmp = new List<DortedexSonginfo>();
+            List<DortedexSonginfo> songs = new List<DortedexSonginfo>();
             LitJson.JsonData JsonObject = LitJson.JsonMapper.ToObject(postData.text);
             if (JsonObject["code"].ToString().Equals("200") && JsonObject["message"].ToString().Equals("Success"))
             {
                 string contentstr = JsonObject["content"].ToJson();
-                tmp = LitJson.JsonMapper.ToObject<List<DortedexSonginfo>>(contentstr);
+                songs = LitJson.JsonMapper.ToObject<List<DortedexSonginfo>>(contentstr);
             }
-            if (tmp.Count > 0)
+            if (songs.Count > 0)
             {
-                foreach (var item in tmp)
+                foreach (var item in songs)
                 {
                     // cid must be an F_Id already in CategoryList, because the Find result is used
                     // without a null check.
@@ -363,12 +363,12 @@ public class CategoryUI : MonoBehaviour
         if (_width != Screen.width || _height != Screen.height)
         {
             //按高自适应
-            float hei = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
-            GetComponent<RectTransform>().sizeDelta = new Vector2(hei, GrobalVariable._Screen_Hight);
-            float bs = Screen.width / hei;
+            float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
+            GetComponent<RectTransform>().sizeDelta = new Vector2(width, GrobalVariable._Screen_Hight);
+            float scale = Screen.width / width;
             _width = Screen.width;
             _height = Screen.height;
-            this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(bs, bs, bs);
+            this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
         var cd = CategoryList.Find(t => (t.F_Id.Equals(SelectCategoryid)));
         if (cd != null)
