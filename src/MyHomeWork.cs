@@ -55,35 +55,35 @@ public class MyHomeWork : MonoBehaviour {
                         }
                         else
                         {
-                            List<HomeWorkSongJson> editeMusicSheetStrcutLst = JsonMapper.ToObject<List<HomeWorkSongJson>>(jsReader["content"].ToJson());
+                            List<HomeWorkSongJson> homeworksongs = JsonMapper.ToObject<List<HomeWorkSongJson>>(jsReader["content"].ToJson());
 
                             // All homework lives in a single entry keyed by the empty string. It
                             // is created on first use.
                             if(GrobalVariable.ObjHomeWorkSongs.Count <= 0)
                                 GrobalVariable.ObjHomeWorkSongs.Add(string.Empty, new HomeWorkContent());
 
-                            foreach (var item in editeMusicSheetStrcutLst)
+                            foreach (var item in homeworksongs)
                             {
                                 GrobalVariable.ObjHomeWorkSongs[string.Empty].HomeWorkSongs.Add(item);
 
                                 //对比存在的列表，不存在的则缓存
-                                DownLoadData tmp = new DownLoadData();
-                                tmp.F_Id = item.F_SongId;
-                                tmp.F_Name = item.F_Name;
-                                tmp.F_MidiPath =item.F_Midi_Path;
-                                tmp.F_AudioExample = item.F_Audio_Example;
-                                tmp.F_AudioAccompany = item.F_Audio_Accompany;
-                                tmp.DownloadUrllist = new List<string>();
-                                tmp.DownLoadedsize = 0;
-                                tmp.DownloadSpeed = 0;
-                                tmp.TotleSize = 0;
+                                DownLoadData downloaddata = new DownLoadData();
+                                downloaddata.F_Id = item.F_SongId;
+                                downloaddata.F_Name = item.F_Name;
+                                downloaddata.F_MidiPath =item.F_Midi_Path;
+                                downloaddata.F_AudioExample = item.F_Audio_Example;
+                                downloaddata.F_AudioAccompany = item.F_Audio_Accompany;
+                                downloaddata.DownloadUrllist = new List<string>();
+                                downloaddata.DownLoadedsize = 0;
+                                downloaddata.DownloadSpeed = 0;
+                                downloaddata.TotleSize = 0;
                                 //判断是否有完整的曲谱列表
-                                tmp.DownloadState = GrobalVariable.CheckFileIsBeing(tmp).DownloadState;
+                                downloaddata.DownloadState = GrobalVariable.CheckFileIsBeing(downloaddata).DownloadState;
                                 // Song ids are kept unique. A repeated id is removed from
                                 // HomeWorkSongs, and Remove takes out the first entry equal to
                                 // item.
                                 if(!GrobalVariable.ObjHomeWorkSongs[string.Empty].DownloadDic.ContainsKey(item.F_SongId))
-                                    GrobalVariable.ObjHomeWorkSongs[string.Empty].DownloadDic.Add(item.F_SongId, tmp);
+                                    GrobalVariable.ObjHomeWorkSongs[string.Empty].DownloadDic.Add(item.F_SongId, downloaddata);
                                 else
                                     GrobalVariable.ObjHomeWorkSongs[string.Empty].HomeWorkSongs.Remove(item);
                             }
