@@ -156,16 +156,16 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 				return;
 			}
 			// No free pooled entry exists, so a new entry is created and added to the pool.
-			GameObject ccc = Instantiate(Resources.Load<GameObject>("UIPrefab/ShoppingCartBtn")) as GameObject;
-			ccc.transform.SetParent(ShoppingCarts.Shoppingparent);
-			ccc.GetComponent<ShoppingCartBtnData>().songjson = sj;
-			ccc.GetComponent<ShoppingCartBtnData>().fid = sj.F_Id;
-			ccc.GetComponent<ShoppingCartBtnData>().name = sj.F_Name;
-			ccc.GetComponent<ShoppingCartBtnData>().price = sj.F_Price;
-			ccc.GetComponent<ShoppingCartBtnData>().typeId = 0;
-			ccc.GetComponent<ShoppingCartBtnData>().parentobj = gameObject;
+			GameObject shoppingobj = Instantiate(Resources.Load<GameObject>("UIPrefab/ShoppingCartBtn"));
+			shoppingobj.transform.SetParent(ShoppingCarts.Shoppingparent);
+			shoppingobj.GetComponent<ShoppingCartBtnData>().songjson = sj;
+			shoppingobj.GetComponent<ShoppingCartBtnData>().fid = sj.F_Id;
+			shoppingobj.GetComponent<ShoppingCartBtnData>().name = sj.F_Name;
+			shoppingobj.GetComponent<ShoppingCartBtnData>().price = sj.F_Price;
+			shoppingobj.GetComponent<ShoppingCartBtnData>().typeId = 0;
+			shoppingobj.GetComponent<ShoppingCartBtnData>().parentobj = gameObject;
 
-			GrobalVariable.ObjShoppingCart.Add(ccc);
+			GrobalVariable.ObjShoppingCart.Add(shoppingobj);
 		}
 	}
 
