@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// that song's download state every frame.
 /// </summary>
 public class SerchSongButtonCallBack : MonoBehaviour {
-	private bool Isbool;
+	private bool IsReused;
 	private string fid = string.Empty;
 	private string cid = string.Empty;
 	/// <summary>
@@ -25,7 +25,7 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 
 	void Awake()
 	{
-		Isbool = false;
+		IsReused = false;
 
 	}
 
@@ -131,13 +131,13 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 				_addbtnobj.SetActive(false);
 			}
 			
-			// Reuses the first inactive pooled cart entry. Isbool records that reuse so no new
+			// Reuses the first inactive pooled cart entry. IsReused records that reuse so no new
 			// prefab is created, and it is reset before returning.
 			foreach(var x in GrobalVariable.ObjShoppingCart)
 			{
 				if(!x.activeSelf)
 				{
-					Isbool = true;
+					IsReused = true;
 					x.SetActive(true);
 					x.transform.SetParent(ShoppingCarts.Shoppingparent);
 					x.GetComponent<ShoppingCartBtnData>().songjson = sj;
@@ -150,9 +150,9 @@ public class SerchSongButtonCallBack : MonoBehaviour {
 				}
 			}
 			
-			if(Isbool)
+			if(IsReused)
 			{
-				Isbool = false;
+				IsReused = false;
 				return;
 			}
 			// No free pooled entry exists, so a new entry is created and added to the pool.

@@ -29,11 +29,11 @@ public class SongButtonCallBack : MonoBehaviour
     /// Set when AddBtnClick reuses an inactive cart entry, so the method returns instead of also
     /// creating a new one. It is cleared before that return, so the next click starts false.
     /// </summary>
-    private bool Isbool;
+    private bool IsReused;
 
     private void Awake()
     {
-        Isbool = false;
+        IsReused = false;
     }
     /// <summary>
     /// Shows the "Selected" marker only when the message equals this row's song id. Any other id
@@ -126,7 +126,7 @@ public class SongButtonCallBack : MonoBehaviour
             {
                 if (!item.activeSelf)
                 {
-                    Isbool = true;
+                    IsReused = true;
                     item.SetActive(true);
                     item.transform.SetParent(ShoppingCarts.Shoppingparent);
                     item.GetComponent<ShoppingCartBtnData>().songjson = sj;
@@ -138,9 +138,9 @@ public class SongButtonCallBack : MonoBehaviour
                     break;
                 }
             }
-            if (Isbool)
+            if (IsReused)
             {
-                Isbool = false;
+                IsReused = false;
                 return;
             }
             // No inactive entry was free, so one is created and added to the pool list for later
