@@ -224,46 +224,46 @@ public class SongButtonCallBack : MonoBehaviour
 
         //初始化是否是MyClass曲目
         CheckIsMyClassSongs();
-        Sprite temp = null;
+        Sprite levelsprite = null;
         // Levels 1 to 10 each use their own sprite, and any other number uses level 1's. A
         // non-numeric level throws here.
         switch (int.Parse(sj.F_Difficulty_Level))
         {
             case 1:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/1");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/1");
                 break;
             case 2:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/2");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/2");
                 break;
             case 3:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/3");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/3");
                 break;
             case 4:
-                temp =Resources.Load<Sprite>("Image/ZLSongUI/4");
+                levelsprite =Resources.Load<Sprite>("Image/ZLSongUI/4");
                 break;
             case 5:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/5");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/5");
                 break;
             case 6:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/6");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/6");
                 break;
             case 7:
-                temp =Resources.Load<Sprite>("Image/ZLSongUI/7");
+                levelsprite =Resources.Load<Sprite>("Image/ZLSongUI/7");
                 break;
             case 8:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/8");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/8");
                 break;
             case 9:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/9");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/9");
                 break;
             case 10:
-                temp = Resources.Load<Sprite>("Image/ZLSongUI/10");
+                levelsprite = Resources.Load<Sprite>("Image/ZLSongUI/10");
                 break;
             default:
-                temp=Resources.Load<Sprite>("Image/ZLSongUI/1");
+                levelsprite=Resources.Load<Sprite>("Image/ZLSongUI/1");
                 break;
         }
-        transform.Find("Button/Level").GetComponent<Image>().sprite = temp;
+        transform.Find("Button/Level").GetComponent<Image>().sprite = levelsprite;
 
         // The row is rebound many times, so old handlers are removed first. Otherwise each bind
         // would add another call to Onclick.
