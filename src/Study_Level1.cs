@@ -72,7 +72,7 @@ public class Study_Level1 : StudyLevelBase {
         }
         if(param==9999f)
         {
-            TTUIPage.ShowPage<Movie_UI>(GetSi(1));
+            TTUIPage.ShowPage<Movie_UI>(GetStep(1));
         }
 
     }
@@ -85,7 +85,7 @@ public class Study_Level1 : StudyLevelBase {
         }
         if (param == 9999f)
         {
-            TTUIPage.ShowPage<Movie_UI>(GetSi(2));
+            TTUIPage.ShowPage<Movie_UI>(GetStep(2));
 
         }
 
@@ -99,7 +99,7 @@ public class Study_Level1 : StudyLevelBase {
         }
         if (param == 9999f)
         {
-            TTUIPage.ShowPage<Movie_UI>(GetSi(3));
+            TTUIPage.ShowPage<Movie_UI>(GetStep(3));
 
         }
 
@@ -113,7 +113,7 @@ public class Study_Level1 : StudyLevelBase {
         }
         if (param == 9999f)
         {
-            TTUIPage.ShowPage<Movie_UI>(GetSi(4));
+            TTUIPage.ShowPage<Movie_UI>(GetStep(4));
 
         }
 
@@ -127,7 +127,7 @@ public class Study_Level1 : StudyLevelBase {
         }
         if (param == 9999f)
         {
-            TTUIPage.ShowPage<Movie_UI>(GetSi(5));
+            TTUIPage.ShowPage<Movie_UI>(GetStep(5));
         }
     }
     void Update()
@@ -176,7 +176,7 @@ public class Study_Level1 : StudyLevelBase {
     /// <summary>
     /// Returns null when no step has this sort code, and that null is passed on to Movie_UI.
     /// </summary>
-    private StudyContentinfo GetSi(int sort = 0)
+    private StudyContentinfo GetStep(int sort = 0)
     {
         StudyContentinfo StudyData = Content_List.Find(t => t.F_SortCode == sort);
         if (StudyData == null)
