@@ -84,22 +84,22 @@ public class DownLoad : MonoBehaviour
 
         for (int i = 0; i < _downloaddata.DownloadUrllist.Count; i++)
         {
-            string msgcode = _downloaddata.DownloadUrllist[i];
+            string markedurl = _downloaddata.DownloadUrllist[i];
 
-            string FileUrl = msgcode.Substring(0, msgcode.LastIndexOf("."));
+            string FileUrl = markedurl.Substring(0, markedurl.LastIndexOf("."));
             string FileLocalPath = string.Empty;
 
-            if (msgcode.Substring(msgcode.LastIndexOf("."), msgcode.Length - msgcode.LastIndexOf(".")) == ".m")
+            if (markedurl.Substring(markedurl.LastIndexOf("."), markedurl.Length - markedurl.LastIndexOf(".")) == ".m")
             {
                 FileLocalPath = GrobalVariable.MidiFolderPath + FileUrl.Substring(FileUrl.LastIndexOf("/"), FileUrl.Length - FileUrl.LastIndexOf("/"));
                 _downloaddata.F_DownloadTip = "正在下载MIDI文件……";
             }
-            if (msgcode.Substring(msgcode.LastIndexOf("."), msgcode.Length - msgcode.LastIndexOf(".")) == ".e")
+            if (markedurl.Substring(markedurl.LastIndexOf("."), markedurl.Length - markedurl.LastIndexOf(".")) == ".e")
             {
                 FileLocalPath = GrobalVariable.ExampleFolderPath + FileUrl.Substring(FileUrl.LastIndexOf("/"), FileUrl.Length - FileUrl.LastIndexOf("/"));
                 _downloaddata.F_DownloadTip = "正在下载示范音频文件……";
             }
-            if (msgcode.Substring(msgcode.LastIndexOf("."), msgcode.Length - msgcode.LastIndexOf(".")) == ".a")
+            if (markedurl.Substring(markedurl.LastIndexOf("."), markedurl.Length - markedurl.LastIndexOf(".")) == ".a")
             {
                 FileLocalPath = GrobalVariable.AccompanyFolderPath + FileUrl.Substring(FileUrl.LastIndexOf("/"), FileUrl.Length - FileUrl.LastIndexOf("/"));
                 _downloaddata.F_DownloadTip = "正在下载伴奏音频文件……";
@@ -161,7 +161,7 @@ public class DownLoad : MonoBehaviour
             }
             if (_downloaddata.DownloadState == DownloadStateEnum.Downloading.ToString())
             {
-                _downloaddata.DownloadUrllist.Remove(msgcode);
+                _downloaddata.DownloadUrllist.Remove(markedurl);
             }
             i--;
 
