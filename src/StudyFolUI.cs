@@ -47,11 +47,11 @@ public class StudyFolUI : MonoBehaviour
             float rewidth = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
 
             gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(rewidth, GrobalVariable._Screen_Hight);
-            float size = Screen.width / rewidth;
+            float scale = Screen.width / rewidth;
 
             _width = Screen.width;
             _height = Screen.height;
-            gameObject.GetComponent<RectTransform>().localScale = new Vector3(size, size, size);
+            gameObject.GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
 
         }
 
