@@ -130,11 +130,11 @@ public class CategoryUI : MonoBehaviour
     private int GetPageCount(int num,int perpagenum)
     {
         var remainder = num % perpagenum;
-        var fullpages = num / perpagenum;
+        var fullPages = num / perpagenum;
         if (remainder != 0)
-            return fullpages + 1;
+            return fullPages + 1;
         else
-            return fullpages;
+            return fullPages;
     }
 
     private void resetCategoryPos()
