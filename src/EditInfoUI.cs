@@ -55,9 +55,8 @@ public class EditInfoUI : MonoBehaviour {
         // Both cached sizes start at 0, so the first frame always fits the layout; later frames
         // refit only when the screen size changes.
         if ( _width != Screen.width || _height != Screen.height ) {
-            // The height stays fixed at the design height and the
-            // width follows the screen's aspect. For example, a design height of 720 on a
-            // 1920x1080 screen gives 1280.
+            // The height stays fixed at the design height and the width follows the screen's
+            // aspect. For example, a design height of 720 on a 1920x1080 screen gives 1280.
             float width = GrobalVariable._Screen_Hight * Screen.width / Screen.height;
             //在非16:9分辨率下如果使用宽度适配，会导致文字与图片出现形变。
             this.gameObject.GetComponent<RectTransform>( ).sizeDelta = new Vector2( width, GrobalVariable._Screen_Hight );
